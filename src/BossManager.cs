@@ -286,7 +286,7 @@ public class BossManager : MonoBehaviour{
 		planeAmmoLaunchElapsedTime += Time.deltaTime;
 		// Fire only while in boss play, with the plane alive, the fire touch held, and at least
 		// 0.2 s since the last volley.
-		if(Globals.gameStats.isInBossMode && Globals.selectedPlane.isAlive && Globals.gameState == GameState.Play && inputManager.screenFireTouched &&
+		if(Globals.gameStats.isInBossMode && Globals.selectedPlane.isAlive && Globals.gameState == GameState.Playing && inputManager.screenFireTouched &&
 			planeAmmoLaunchElapsedTime >= planeAmmoLaunchInterval){
 			audioManager.PlaneAmmoFirePlay();
 			

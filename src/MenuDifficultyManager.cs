@@ -232,7 +232,7 @@ public class MenuDifficultyManager : MonoBehaviour
     {
         // Button input is ignored unless the menu is in Full button mode, for example while an
         // animation is still running.
-        if ( MenuGlobals.menuButtonMode != MenuButtonMode.Full )
+        if ( MenuGlobals.menuButtonMode != MenuButtonMode.Ready )
         {
             return;
         }
@@ -251,7 +251,7 @@ public class MenuDifficultyManager : MonoBehaviour
 
     public void OnInitialControls3Clicked ()
     {
-        if ( MenuGlobals.menuButtonMode != MenuButtonMode.Full )
+        if ( MenuGlobals.menuButtonMode != MenuButtonMode.Ready )
         {
             return;
         }
@@ -271,7 +271,7 @@ public class MenuDifficultyManager : MonoBehaviour
     
     public void OnInitialControls2Clicked ()
     {
-        if ( MenuGlobals.menuButtonMode != MenuButtonMode.Full )
+        if ( MenuGlobals.menuButtonMode != MenuButtonMode.Ready )
         {
             return;
         }
@@ -289,7 +289,7 @@ public class MenuDifficultyManager : MonoBehaviour
     
     public void OnInitialControls1Clicked ()
     {
-        if ( MenuGlobals.menuButtonMode != MenuButtonMode.Full )
+        if ( MenuGlobals.menuButtonMode != MenuButtonMode.Ready )
         {
             return;
         }

@@ -368,7 +368,7 @@ public class MenuGarageManager : MonoBehaviour
 	{
 		// Every click handler ignores input unless the menu is in normal button mode, for example
 		// during transitions.
-		if (MenuGlobals.menuButtonMode != MenuButtonMode.Normal)
+		if (MenuGlobals.menuButtonMode != MenuButtonMode.Ready)
 		{
 			return;
 		}
@@ -397,7 +397,7 @@ public class MenuGarageManager : MonoBehaviour
 	
 	public void OnGaragePlayClicked()
 	{
-		if (MenuGlobals.menuButtonMode != MenuButtonMode.Normal)
+		if (MenuGlobals.menuButtonMode != MenuButtonMode.Ready)
 		{
 			return;
 		}
@@ -439,7 +439,7 @@ public class MenuGarageManager : MonoBehaviour
 	
 	public void OnGarageStoreClicked()
 	{
-		if (MenuGlobals.menuButtonMode != MenuButtonMode.Normal)
+		if (MenuGlobals.menuButtonMode != MenuButtonMode.Ready)
 		{
 			return;
 		}
@@ -456,7 +456,7 @@ public class MenuGarageManager : MonoBehaviour
 	
 	public void OnGarageStoreCloseClicked()
 	{
-		if (MenuGlobals.menuButtonMode != MenuButtonMode.Normal)
+		if (MenuGlobals.menuButtonMode != MenuButtonMode.Ready)
 		{
 			return;
 		}
@@ -472,7 +472,7 @@ public class MenuGarageManager : MonoBehaviour
 	
 	public void OnGaragePlaneClicked()
 	{
-		if (MenuGlobals.menuButtonMode != MenuButtonMode.Normal)
+		if (MenuGlobals.menuButtonMode != MenuButtonMode.Ready)
 		{
 			return;
 		}
@@ -491,7 +491,7 @@ public class MenuGarageManager : MonoBehaviour
 	
 	public void OnGarageShopClicked()
 	{
-		if (MenuGlobals.menuButtonMode != MenuButtonMode.Normal)
+		if (MenuGlobals.menuButtonMode != MenuButtonMode.Ready)
 		{
 			return;
 		}
@@ -513,7 +513,7 @@ public class MenuGarageManager : MonoBehaviour
 	
 	public void OnGarageFreeCoinsClicked()
 	{
-		if (MenuGlobals.menuButtonMode != MenuButtonMode.Normal)
+		if (MenuGlobals.menuButtonMode != MenuButtonMode.Ready)
 		{
 			return;
 		}
@@ -534,7 +534,7 @@ public class MenuGarageManager : MonoBehaviour
 	
 	public void OnGarageMissionsClicked()
 	{
-		if (MenuGlobals.menuButtonMode != MenuButtonMode.Normal)
+		if (MenuGlobals.menuButtonMode != MenuButtonMode.Ready)
 		{
 			return;
 		}
@@ -550,7 +550,7 @@ public class MenuGarageManager : MonoBehaviour
 	
 	public void OnGarageMissionsCloseClicked()
 	{
-		if (MenuGlobals.menuButtonMode != MenuButtonMode.Normal)
+		if (MenuGlobals.menuButtonMode != MenuButtonMode.Ready)
 		{
 			return;
 		}
@@ -562,7 +562,7 @@ public class MenuGarageManager : MonoBehaviour
 	public void OnGaragePlaneHitPointClicked()
 	{
 
-		if (MenuGlobals.menuButtonMode != MenuButtonMode.Normal)
+		if (MenuGlobals.menuButtonMode != MenuButtonMode.Ready)
 		{
 			return;
 		}
@@ -598,7 +598,7 @@ public class MenuGarageManager : MonoBehaviour
 	
 	public void OnGaragePlaneArmorClicked()
 	{
-		if (MenuGlobals.menuButtonMode != MenuButtonMode.Normal)
+		if (MenuGlobals.menuButtonMode != MenuButtonMode.Ready)
 		{
 			return;
 		}
@@ -630,7 +630,7 @@ public class MenuGarageManager : MonoBehaviour
 	
 	public void OnGaragePlaneRepairClicked()
 	{
-		if (MenuGlobals.menuButtonMode != MenuButtonMode.Normal)
+		if (MenuGlobals.menuButtonMode != MenuButtonMode.Ready)
 		{
 			return;
 		}
@@ -662,7 +662,7 @@ public class MenuGarageManager : MonoBehaviour
 	
 	public void OnGaragePlaneFuelClicked()
 	{
-		if (MenuGlobals.menuButtonMode != MenuButtonMode.Normal)
+		if (MenuGlobals.menuButtonMode != MenuButtonMode.Ready)
 		{
 			return;
 		}
@@ -691,7 +691,7 @@ public class MenuGarageManager : MonoBehaviour
 	
 	public void OnGaragePlaneManeuverClicked()
 	{
-		if (MenuGlobals.menuButtonMode != MenuButtonMode.Normal)
+		if (MenuGlobals.menuButtonMode != MenuButtonMode.Ready)
 		{
 			return;
 		}
@@ -720,7 +720,7 @@ public class MenuGarageManager : MonoBehaviour
 	
 	public void OnGaragePlaneDamageClicked()
 	{
-		if (MenuGlobals.menuButtonMode != MenuButtonMode.Normal)
+		if (MenuGlobals.menuButtonMode != MenuButtonMode.Ready)
 		{
 			return;
 		}
@@ -749,7 +749,7 @@ public class MenuGarageManager : MonoBehaviour
 	
 	public void OnGaragePlaneBuyClicked()
 	{
-		if (MenuGlobals.menuButtonMode != MenuButtonMode.Normal)
+		if (MenuGlobals.menuButtonMode != MenuButtonMode.Ready)
 		{
 			return;
 		}

@@ -146,7 +146,7 @@ public class MenuInputManager : MonoBehaviour
 		}
 		else
 		{
-			if(Globals.controlSettings.horizontalControllerMode == HorizontalControllerMode.ACCELEROMETER)
+			if(Globals.controlSettings.horizontalControllerMode == ControllerMode.Tilt)
 			{
 				// Tilt relative to the calibrated rest position, tripled, then capped at the
 				// sensitivity so extreme tilt cannot exceed 1.
@@ -168,7 +168,7 @@ public class MenuInputManager : MonoBehaviour
 		}
 		else
 		{
-			if(Globals.controlSettings.verticalControllerMode == VerticalControllerMode.ACCELEROMETER)
+			if(Globals.controlSettings.verticalControllerMode == ControllerMode.Tilt)
 			{
 				verticalTilt = Mathf.Clamp((Input.acceleration.y - Globals.controlSettings.calibrationOffsetY) * 3, 
 						-sensitivityCoeff, sensitivityCoeff) * invSensitivityCoeff;

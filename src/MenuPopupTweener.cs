@@ -38,7 +38,9 @@ public class MenuPopupTweener : MonoBehaviour {
 		isIn = false;
 	}
 	
-	public void MoveIn(bool forceDontIgnoreTimeScale = false) {
+	// The second parameter is only ever given its default (false): InGameMenuManager's calls were
+	// written out with their defaults filled in. It changes nothing.
+	public void MoveIn(bool forceDontIgnoreTimeScale = false, bool unused = false) {
 		iTween.ValueTo(gameObject, 
 					iTween.Hash("from", new Vector3(0.01f, 0.01f, 0.01f), "to", startScale, "delay", MenuGlobals.menuButtonGlobalDelay, 
 					"time", MenuGlobals.menuButtonMoveInTime, 

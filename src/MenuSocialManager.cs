@@ -76,7 +76,7 @@ public class MenuSocialManager : MonoBehaviour {
 
 	public void OnGooglePlayPopupSignInClicked() {
 		// Taps are ignored while the menu is busy animating.
-		if (MenuGlobals.menuButtonMode == MenuButtonMode.Busy) return;
+		if (MenuGlobals.menuButtonMode == MenuButtonMode.Animating) return;
 		
 		MenuGlobals.menuAnimationTimer = 0;
 		menuManager.DeactivateTransparentBackground();
@@ -89,7 +89,7 @@ public class MenuSocialManager : MonoBehaviour {
 	}
 	
 	public void OnGooglePlayPopupLaterClicked() {
-		if (MenuGlobals.menuButtonMode == MenuButtonMode.Busy) return;
+		if (MenuGlobals.menuButtonMode == MenuButtonMode.Animating) return;
 		
 		MenuGlobals.menuAnimationTimer = 0;
 		menuManager.DeactivateTransparentBackground();
@@ -113,7 +113,7 @@ public class MenuSocialManager : MonoBehaviour {
 	}
 	
 	public void OnRateUsPopupLaterClicked() {
-		if (MenuGlobals.menuButtonMode == MenuButtonMode.Busy) return;
+		if (MenuGlobals.menuButtonMode == MenuButtonMode.Animating) return;
 		
 		MenuGlobals.menuAnimationTimer = 0;
 		menuManager.DeactivateTransparentBackground();
@@ -126,7 +126,7 @@ public class MenuSocialManager : MonoBehaviour {
 	}
 	
 	public void OnRateUsPopupNeverClicked() {
-		if (MenuGlobals.menuButtonMode == MenuButtonMode.Busy) return;
+		if (MenuGlobals.menuButtonMode == MenuButtonMode.Animating) return;
 		
 		MenuGlobals.menuAnimationTimer = 0;
 		menuManager.DeactivateTransparentBackground();
@@ -140,7 +140,7 @@ public class MenuSocialManager : MonoBehaviour {
 	}
 	
 	public void OnRateUsPopupRateClicked() {
-		if (MenuGlobals.menuButtonMode == MenuButtonMode.Busy) return;
+		if (MenuGlobals.menuButtonMode == MenuButtonMode.Animating) return;
 		
 		MenuGlobals.menuAnimationTimer = 0;
 		menuManager.DeactivateTransparentBackground();

@@ -183,7 +183,7 @@ public class MenuUpgradesManager : MonoBehaviour
         // Taps are ignored unless the menu buttons are in the On mode. This keeps purchases from
         // going through while another menu state is active. Every upgrade handler below starts
         // with the same guard.
-        if (MenuGlobals.menuButtonMode != MenuGlobals.MenuButtonMode.On)
+        if (MenuGlobals.menuButtonMode != MenuButtonMode.Ready)
             return;
 
         // The cost is read from the level before it is incremented. This is the same value
@@ -218,7 +218,7 @@ public class MenuUpgradesManager : MonoBehaviour
 
     public void OnUpgradeCheaperRepairClicked()
     {
-        if (MenuGlobals.menuButtonMode != MenuGlobals.MenuButtonMode.On)
+        if (MenuGlobals.menuButtonMode != MenuButtonMode.Ready)
             return;
 
         // This uses the same purchase sequence as OnUpgradeSaveMeClicked. The cost is taken from
@@ -244,7 +244,7 @@ public class MenuUpgradesManager : MonoBehaviour
 
     public void OnUpgradeGemFinderClicked()
     {
-        if (MenuGlobals.menuButtonMode != MenuGlobals.MenuButtonMode.On)
+        if (MenuGlobals.menuButtonMode != MenuButtonMode.Ready)
             return;
 
         int ugradeCost = Utility.CalculateShopUgradeCost(Globals.playerStats.gemFinderUpgradeCount);
@@ -265,7 +265,7 @@ public class MenuUpgradesManager : MonoBehaviour
 
     public void OnUpgradeFuelClicked()
     {
-        if (MenuGlobals.menuButtonMode != MenuGlobals.MenuButtonMode.On)
+        if (MenuGlobals.menuButtonMode != MenuButtonMode.Ready)
             return;
 
         int ugradeCost = Utility.CalculateShopUgradeCost(Globals.playerStats.fuelUpgradeCount);
@@ -286,7 +286,7 @@ public class MenuUpgradesManager : MonoBehaviour
 
     public void OnUpgradeInvulnerabilityClicked()
     {
-        if (MenuGlobals.menuButtonMode != MenuGlobals.MenuButtonMode.On)
+        if (MenuGlobals.menuButtonMode != MenuButtonMode.Ready)
             return;
 
         // This uses powerUpInvulnerableUpgradeCount, the same counter the Invulnerability row
@@ -309,7 +309,7 @@ public class MenuUpgradesManager : MonoBehaviour
 
     public void OnUpgradeSpeedyPilotClicked()
     {
-        if (MenuGlobals.menuButtonMode != MenuGlobals.MenuButtonMode.On)
+        if (MenuGlobals.menuButtonMode != MenuButtonMode.Ready)
             return;
 
         // SpeedyPilot is charged and leveled through the auto pilot counter.
@@ -331,7 +331,7 @@ public class MenuUpgradesManager : MonoBehaviour
 
     public void OnUpgradeDoubleScoreClicked()
     {
-        if (MenuGlobals.menuButtonMode != MenuGlobals.MenuButtonMode.On)
+        if (MenuGlobals.menuButtonMode != MenuButtonMode.Ready)
             return;
 
         int ugradeCost = Utility.CalculateShopUgradeCost(Globals.playerStats.powerUpDoubleScoreUpgradeCount);
@@ -352,7 +352,7 @@ public class MenuUpgradesManager : MonoBehaviour
 
     public void OnUpgradeCoinMagnetClicked()
     {
-        if (MenuGlobals.menuButtonMode != MenuGlobals.MenuButtonMode.On)
+        if (MenuGlobals.menuButtonMode != MenuButtonMode.Ready)
             return;
 
         // CoinMagnet is charged and leveled through the magnet counter.
@@ -374,7 +374,7 @@ public class MenuUpgradesManager : MonoBehaviour
 
     public void OnUpgradeDrunkClicked()
     {
-        if (MenuGlobals.menuButtonMode != MenuGlobals.MenuButtonMode.On)
+        if (MenuGlobals.menuButtonMode != MenuButtonMode.Ready)
             return;
 
         int ugradeCost = Utility.CalculateShopUgradeCost(Globals.playerStats.powerDownDrunkUpgradeCount);
@@ -395,7 +395,7 @@ public class MenuUpgradesManager : MonoBehaviour
 
     public void OnUpgradeSkullClicked()
     {
-        if (MenuGlobals.menuButtonMode != MenuGlobals.MenuButtonMode.On)
+        if (MenuGlobals.menuButtonMode != MenuButtonMode.Ready)
             return;
 
         int ugradeCost = Utility.CalculateShopUgradeCost(Globals.playerStats.powerDownSkullUpgradeCount);
@@ -416,7 +416,7 @@ public class MenuUpgradesManager : MonoBehaviour
 
     public void OnUpgradeHalfScoreClicked()
     {
-        if (MenuGlobals.menuButtonMode != MenuGlobals.MenuButtonMode.On)
+        if (MenuGlobals.menuButtonMode != MenuButtonMode.Ready)
             return;
 
         int ugradeCost = Utility.CalculateShopUgradeCost(Globals.playerStats.powerDownHalfScoreUpgradeCount);
@@ -437,7 +437,7 @@ public class MenuUpgradesManager : MonoBehaviour
 
     public void OnUpgradeCoinRepellerClicked()
     {
-        if (MenuGlobals.menuButtonMode != MenuGlobals.MenuButtonMode.On)
+        if (MenuGlobals.menuButtonMode != MenuButtonMode.Ready)
             return;
 
         // CoinRepeller is charged and leveled through the repel counter.

@@ -8,7 +8,10 @@ public enum HandicapType
     Coin, 
     Obstacle,
     Ok,
-    NotOk
+    NotOk,
+    Terrain,
+    Rock,
+    Kamikaze
 };
 
 /// <summary>

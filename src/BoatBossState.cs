@@ -1,0 +1,4 @@
+public enum BoatBossState
+{
+    Incoming, Strafing, Dying
+}

@@ -1,0 +1,4 @@
+public enum BossRewardState
+{
+    MovingMid, InMid, MovingEnd
+}

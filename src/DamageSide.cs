@@ -1,0 +1,4 @@
+public enum DamageSide
+{
+    Left, Right
+}

@@ -1,0 +1,4 @@
+public enum DiscountCampaignType
+{
+    DiscountSet3, DiscountSet4, DiscountSet5
+}

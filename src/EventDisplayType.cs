@@ -1,0 +1,4 @@
+public enum EventDisplayType
+{
+    InfoEvent, MissionEvent, DailyEvent
+}

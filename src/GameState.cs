@@ -1,0 +1,4 @@
+public enum GameState
+{
+    Playing, Paused, Countdown, Over
+}

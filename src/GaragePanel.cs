@@ -1,0 +1,4 @@
+public enum GaragePanel
+{
+    None, Plane, Shop, FreeCoins
+}

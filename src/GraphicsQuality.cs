@@ -1,0 +1,4 @@
+public enum GraphicsQuality
+{
+    Low, Medium, High
+}

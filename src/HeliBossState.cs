@@ -1,0 +1,4 @@
+public enum HeliBossState
+{
+    Incoming, Strafing, Firing, Dying
+}

@@ -1,0 +1,4 @@
+public enum HorizontalMoveDirection
+{
+    None, Left, Right
+}

@@ -1,0 +1,4 @@
+public enum MessageBoxType
+{
+    Info, Quit, Tutorial, CalibrateAndGo, PopupIAPRequest, PopupIAPResult
+}

@@ -1,0 +1,4 @@
+public enum MissionType
+{
+    NoMission, BuyAPlane, BuyXPlanes, FullyUpgradeAPlane, FullyUpgradeSecondPlane, FullyUpgradeAnAbility, SpendXCoins, UpgradeAnAbility, RepairThePlane, FlyXMiles, ScoreXPointsInARun, DontCollectCoinInXMiles, DontTakeDamageInXMiles, DieBetweenXMilesAndYMiles, CollectXCoinsInARun, ScoreXPoints, UseNoPowerDownInARun, CollectAGem, CollectXCoins, FlyXMilesInARun, HealthBelow20PercentForXMilesInARun, HitXRocksWhileInvulnerable, FailToTurnAndDie, UseDoubleCoinsInARun, FlyAtHighAltitudeForXMiles, KillABoss, CollectXPowerUpsInARun, UseAResurrection, FlyXMilesWhileDrunk, BeatYourOwnScore, UseXNoPowerDowns, CollectXGems, CollectXCoinsWithCoinMagnet, FlyAtLowAltitudeForXMiles, KillXBosses, UseHeadStartInARun, HitKamikazeAndDie, UseXResurrectionsInARun, CollectXPowerUps, UseXHeadStarts, CollectXGemsInARun, UseXResurrections, UseScoreBoosterInARun, UseXDoubleCoins, UseXScoreBoosters
+}

@@ -1,0 +1,4 @@
+public enum NonconsumableState
+{
+    Ready, AlreadyPurchased, NotAvailable
+}

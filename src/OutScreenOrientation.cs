@@ -1,0 +1,4 @@
+public enum OutScreenOrientation
+{
+    OutLeft, OutRight, OutTop, OutBottom
+}

@@ -1,0 +1,4 @@
+public enum ScoreGUIMode
+{
+    None, Double, Half
+}

@@ -1,0 +1,4 @@
+public enum ScreenHalf
+{
+    ScreenLeft, ScreenRight
+}

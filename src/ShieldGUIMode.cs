@@ -1,0 +1,4 @@
+public enum ShieldGUIMode
+{
+    Ready, MovingIn, MovingOut
+}

@@ -1,0 +1,4 @@
+public enum ShieldMode
+{
+    NoShield, Magnet, Invulnerable, DoubleScore, AutoPilot, Skull, Drunk, HalfScore, Repel
+}

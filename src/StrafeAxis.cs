@@ -1,0 +1,4 @@
+public enum StrafeAxis
+{
+    X_Axis, Z_Axis
+}

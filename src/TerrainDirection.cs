@@ -1,0 +1,4 @@
+public enum TerrainDirection
+{
+    Straight, Left, Right, Both
+}

@@ -1,0 +1,4 @@
+public enum TerrainType
+{
+    Forest, Desert, Water, ForestToWater, DesertToWater, WaterToForest, WaterToDesert
+}

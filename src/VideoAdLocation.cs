@@ -1,0 +1,4 @@
+public enum VideoAdLocation
+{
+    Menu, GameOver, Resurrection
+}
