@@ -121,7 +121,6 @@ public static class Prefabs
 			prefs.maxDamage = prefs.startDamage + step;
 			prefs.initialSpeed = 150 + 5 * i;
 
-			// PlaneMover first: its Awake switches off the planes not selected before the others wake.
 			plane.AddComponent<PlaneMover>();
 			Effects effects = plane.AddComponent<Effects>();
 			effects.nitroPrefab = nitro;

@@ -101,7 +101,10 @@ public static class Scenes
 		{
 			GameObject panel = Widget("panelUpgrade" + row, null);
 			Widget("lblUpgrade" + row, panel);
-			Widget("lblUpgrade" + row + "Value", panel);
+			if (row != "RestorePurchases")
+			{
+				Widget("lblUpgrade" + row + "Value", panel);
+			}
 			Widget("btnUpgrade" + row, panel);
 		}
 		Widget("btnFreeCoinsFacebook", Widget("panelFreeCoinsFacebook", null));
@@ -113,8 +116,7 @@ public static class Scenes
 
 	/// <summary>
 	/// "Game Manager" (terrains, HUD and menus, missions, bosses), "Landscape Manager" (the endless
-	/// terrain and what is put on it), "Input Manager", the camera and every plane (PlaneMover keeps
-	/// only the selected one).
+	/// terrain and what is put on it), "Input Manager", the camera and the selected plane.
 	/// </summary>
 	static void GameScene()
 	{
@@ -140,11 +142,8 @@ public static class Scenes
 
 		new GameObject("Input Manager").AddComponent<InGameInputManager>();
 
-		foreach (GameObject prefab in Prefabs.planes)
-		{
-			GameObject plane = (GameObject)Object.Instantiate(prefab);
-			plane.name = prefab.name;
-		}
+		GameObject planePrefab = Prefabs.planes[Globals.selectedPlane.index];
+		Object.Instantiate(planePrefab).name = planePrefab.name;
 
 		MissionOkStamps();
 	}

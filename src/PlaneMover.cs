@@ -9,7 +9,7 @@ using UnityEngine;
 /// collides with nothing, always turn); otherwise it flies on into the terrain. It burns fuel,
 /// counts time, distance (miles) and score, and raises the run's difficulty by one a mile. When it
 /// dies it falls and burns, the run is over, and two seconds later InGameMenuManager takes over.
-/// The game scene holds every plane, tagged "Plane" + index; only the selected one stays active.
+/// The game scene holds the selected plane, tagged "Plane" + index.
 /// </summary>
 public class PlaneMover : MonoBehaviour
 {
@@ -59,21 +59,12 @@ public class PlaneMover : MonoBehaviour
 	private bool gameOverCalled;
 	private bool visible = true;
 
-	void Awake()
-	{
-		if (tag != "Plane" + Globals.selectedPlane.index)
-		{
-			gameObject.SetActive(false);
-			return;
-		}
-		// A new run: fresh run stats, the plane full of health and fuel, and normal time (a restart
-		// from the pause menu comes here paused).
-		Globals.ResetGame();
-		Utility.ResumeGame();
-	}
-
 	void Start()
 	{
+		// A new run: fresh run stats, the plane full of health and fuel, and normal time (a restart
+		// from the pause menu comes here paused). The showroom's planes have this script disabled.
+		Globals.ResetGame();
+		Utility.ResumeGame();
 		trans = transform;
 		landscapeManager = GameObject.Find("Landscape Manager").GetComponent<LandscapeManager>();
 		inputManager = GameObject.Find("Input Manager").GetComponent<InGameInputManager>();

@@ -1,0 +1,55 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// One start of the game as the README's start command makes it, driven in-process: a fresh
+/// process's static state, the host's scene builders and a prefs file of its own.
+/// </summary>
+public class GameSession
+{
+	public readonly string prefsPath;
+	readonly Host host = new Host();
+
+	public GameSession(string prefsPath = null)
+	{
+		this.prefsPath = prefsPath ?? Path.Combine(Path.GetTempPath(), "planegame-" + Guid.NewGuid() + ".prefs");
+		Engine.Reset();
+		Type[] plugins = { typeof(TPIAPManager), typeof(TPVideoManager), typeof(TPAdmobManager), typeof(TPGameServicesManager) };
+		foreach (Type type in typeof(Globals).Assembly.GetTypes().Concat(plugins))
+		{
+			if (type.TypeInitializer != null && !type.IsGenericTypeDefinition)
+			{
+				type.TypeInitializer.Invoke(null, null);
+			}
+		}
+		PlayerPrefs.FilePath = this.prefsPath;
+		Host.Boot();
+	}
+
+	/// <summary>
+	/// Runs host commands, one a line, and returns what they printed.
+	/// </summary>
+	public string Run(params string[] lines)
+	{
+		StringWriter output = new StringWriter();
+		foreach (string line in lines)
+		{
+			host.Execute(line, output);
+		}
+		return output.ToString();
+	}
+
+	/// <summary>
+	/// The text of the active label of that name, as `show` prints it.
+	/// </summary>
+	public string Label(string name)
+	{
+		string prefix = name + ": ";
+		return Run("show").Split('\n').Select(l => l.TrimEnd('\r')).LastOrDefault(l => l.StartsWith(prefix))?.Substring(prefix.Length);
+	}
+}
