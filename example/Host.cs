@@ -52,6 +52,9 @@ public class Host
 			case "tilt":
 				Input.acceleration = new Vector3(ParseFloat(parts[1]), ParseFloat(parts[2]), 0f);
 				break;
+			case "set":
+				Set(parts[1], parts[2], output);
+				break;
 			case "show":
 				Show(output);
 				break;
@@ -75,6 +78,11 @@ public class Host
 	/// </summary>
 	static void Click(string method, TextWriter output)
 	{
+		if (IsButtonDisabled(method))
+		{
+			output.WriteLine("button disabled: " + method);
+			return;
+		}
 		GameObject[] objects = Engine.AllObjects.ToArray();
 		foreach (bool activeOnly in new[] { true, false })
 		{
@@ -106,7 +114,52 @@ public class Host
 	}
 
 	/// <summary>
-	/// What the screen shows: every label on an active object, as "name: text".
+	/// A tap on a disabled button does nothing. The button wired to OnXClicked is the shown btnX
+	/// (or btnX without "Garage": OnGaragePlaneBuyClicked is btnPlaneBuy).
+	/// </summary>
+	static bool IsButtonDisabled(string method)
+	{
+		string x = method.Substring(2).Replace("Clicked", "");
+		foreach (GameObject go in Engine.AllObjects.ToArray())
+		{
+			if (go.activeInHierarchy && (go.name == "btn" + x || go.name == "btn" + x.Replace("Garage", "")))
+			{
+				bool placeholder = go.isPlaceholder;
+				go.isPlaceholder = false;
+				UIButton button = go.GetComponent<UIButton>();
+				go.isPlaceholder = placeholder;
+				return button != null && !button.isEnabled;
+			}
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// A finger moving the slider (a number) or picking the drop-down item (a text) of that name;
+	/// the change handler it is wired to is then a `click`.
+	/// </summary>
+	static void Set(string name, string value, TextWriter output)
+	{
+		GameObject go = GameObject.Find(name);
+		if (go == null)
+		{
+			output.WriteLine("not shown: " + name);
+			return;
+		}
+		float number;
+		if (float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out number))
+		{
+			go.GetComponent<UISlider>().value = number;
+		}
+		else
+		{
+			go.GetComponent<UIPopupList>().value = value;
+		}
+	}
+
+	/// <summary>
+	/// What the screen shows: every label on an active object, as "name: text", and every bar
+	/// (slider), as "name: value" (0 to 1).
 	/// </summary>
 	static void Show(TextWriter output)
 	{
@@ -116,9 +169,19 @@ public class Host
 			{
 				continue;
 			}
-			foreach (UILabel label in go.GetComponents<UILabel>())
+			// Only the labels it has: asking a placeholder would make one.
+			bool placeholder = go.isPlaceholder;
+			go.isPlaceholder = false;
+			UILabel[] labels = go.GetComponents<UILabel>();
+			UISlider[] sliders = go.GetComponents<UISlider>();
+			go.isPlaceholder = placeholder;
+			foreach (UILabel label in labels)
 			{
 				output.WriteLine(go.name + ": " + label.text);
+			}
+			foreach (UISlider slider in sliders)
+			{
+				output.WriteLine(go.name + ": " + slider.value.ToString("0.00", CultureInfo.InvariantCulture));
 			}
 		}
 	}

@@ -20,7 +20,8 @@ public static class Prefabs
 	public static List<GameObject> bosses;
 	public static GameObject planeAmmo, missileAmmo, turretAmmo;
 
-	static GameObject explosion, explosionBig1, explosionBig2, explosionBiggest, boatWake;
+	public static GameObject boatWake;
+	static GameObject explosion, explosionBig1, explosionBig2, explosionBiggest;
 
 	public static void Ensure()
 	{
@@ -189,7 +190,7 @@ public static class Prefabs
 		rock.AddComponent<Renderer>();
 
 		GameObject kamikaze = Prefab("Kamikaze");
-		Props(kamikaze, 5, 40f, HandicapType.Obstacle);
+		Props(kamikaze, 5, 40f, HandicapType.Kamikaze);
 		Box(kamikaze, new Vector3(6f, 3f, 6f));
 		kamikaze.AddComponent<KamikazeHandler>();
 		Child(kamikaze, "Exclamation", new Vector3(0f, 4f, 0f)).AddComponent<Renderer>();
@@ -230,7 +231,9 @@ public static class Prefabs
 		bossBoat.explosionBig2Prefab = explosionBig2;
 		bossBoat.explosionBiggestPrefab = explosionBiggest;
 		bossBoat.boatWakePrefab = boatWake;
-		Box(boat, new Vector3(12f, 6f, 30f));
+		// The hull sits at sea level; the box reaches up through the superstructure to the
+		// plane's flight band (y 4.7 to 15.3), where the plane's level bullets fly.
+		Box(boat, new Vector3(12f, 20f, 30f)).center = new Vector3(0f, 9f, 0f);
 		Child(boat, "WakePoint", new Vector3(0f, 0f, -15f));
 		Launcher(boat, "Launcher1", new Vector3(0f, 4f, 8f)).tag = "Launcher";
 		Launcher(boat, "Launcher2", new Vector3(0f, 4f, -8f)).tag = "Launcher";
@@ -243,11 +246,11 @@ public static class Prefabs
 
 		missileAmmo = Prefab("Missile");
 		missileAmmo.AddComponent<MissileMover>();
-		Props(missileAmmo, 0, 25f, HandicapType.Obstacle);
+		Props(missileAmmo, 0, 5f, HandicapType.Obstacle);
 		Box(missileAmmo, new Vector3(1f, 1f, 3f));
 
 		turretAmmo = Prefab("TurretShell");
-		Props(turretAmmo, 0, 10f, HandicapType.Obstacle);
+		Props(turretAmmo, 0, 1f, HandicapType.Obstacle);
 		Box(turretAmmo, new Vector3(1f, 1f, 1f));
 	}
 

@@ -92,7 +92,9 @@ public static class Scenes
 		menuManager.AddComponent<MenuMissionController>();
 		menuManager.AddComponent<PopupIAPManager>();
 		menuManager.AddComponent<EventDisplayer>();
+		EventBanner();
 		menuManager.AddComponent<MenuUpgradesManager>();
+		menuManager.AddComponent<SwipeDetector>();
 
 		// Widgets whose parent or child the code reads: MenuStoreManager hides these upgrade rows
 		// through their panels, MenuFreeCoinsManager hides the social buttons' parents, MenuManager
@@ -107,8 +109,17 @@ public static class Scenes
 			}
 			Widget("btnUpgrade" + row, panel);
 		}
+		// The garage's lock panel holds the plane's price and buy button.
+		GameObject planeLock = Widget("panelPlaneLock", null);
+		foreach (string name in new[] { "lblPlaneLockCoin", "lblPlaneLockCoinIAP", "imgPlaneLockCoin", "btnPlaneBuy" })
+		{
+			Widget(name, planeLock);
+		}
 		Widget("btnFreeCoinsFacebook", Widget("panelFreeCoinsFacebook", null));
 		Widget("btnFreeCoinsTwitter", Widget("panelFreeCoinsTwitter", null));
+		// The free-coins badge's count sits in the badge, which MenuRedPointManager shows and hides.
+		Widget("lblRedPointFreeCoins", Widget("panelRedPointFreeCoins", null));
+		MessageBox();
 		Widget("Label", Widget("btnSettingsEnglish", null)).AddComponent<UILabel>();
 
 		MissionOkStamps();
@@ -129,9 +140,36 @@ public static class Scenes
 		missionGUIManager.hasTiredPanel = true;
 		gameManager.AddComponent<InGameMenuManager>().sparklesPrefab = Prefabs.sparkles;
 		gameManager.AddComponent<InGameMissionController>();
+		gameManager.AddComponent<EventDisplayer>();
+		EventBanner();
 		gameManager.AddComponent<PopupIAPManager>();
 		gameManager.AddComponent<MessageBoxManager>();
 		gameManager.AddComponent<BossManager>().muzzleEffectPrefab = Prefabs.muzzleEffect;
+		MessageBox();
+		// The in-run menu's texts and buttons sit in their panels (the pause and game-over menu, the
+		// save-me offer, the repair offer), so they show only while the panel is on.
+		GameObject popupMenu = Widget("panelPopupMenu", null);
+		foreach (string name in new[] { "lblPopupMenuScoreValue", "lblPopupMenuDistanceValue", "lblPopupMenuCoinsValue", "lblPopupMenuMultiplierValue",
+			"lblPopupMenuHighScore", "btnPopupMenuClose", "btnPopupMenuHome", "btnPopupMenuRestart", "btnPopupMenuMusicOn", "btnPopupMenuMusicOff",
+			"btnPopupMenuSoundOn", "btnPopupMenuSoundOff" })
+		{
+			Widget(name, popupMenu);
+		}
+		GameObject saveMe = Widget("panelSaveMe", null);
+		foreach (string name in new[] { "lblSaveMeGemValue", "lblSaveMeLeftValue", "btnSaveMe", "btnSaveMeForFree", "btnSaveMeSkip", "progSaveMe" })
+		{
+			Widget(name, saveMe);
+		}
+		Widget("labelValueRepair", Widget("btnInGameRepair", null));
+		// The boss HUD: health bar and blinking label in panelBoss, the gem reward in panelBossReward.
+		GameObject panelBoss = Widget("panelBoss", null);
+		Widget("progBossHealth", panelBoss);
+		Widget("lblBoss", panelBoss);
+		Widget("lblBossRewardValue", Widget("panelBossReward", null));
+		// A boat in the middle of the first tile of every water stage; it paces the plane once near.
+		GameObject boat = Prefabs.Child(GameObject.Find("Water1"), "Boat", new Vector3(-200f, 0f, 200f));
+		Prefabs.Child(boat, "WakePoint", new Vector3(0f, 0f, -5f));
+		boat.AddComponent<BoatMover>().boatWakePrefab = Prefabs.boatWake;
 
 		GameObject landscapeManager = new GameObject("Landscape Manager");
 		// ScenarioManager first: LandscapeManager's Awake steps through its scenarios.
@@ -140,7 +178,9 @@ public static class Scenes
 		landscapeManager.AddComponent<HandicapHandler>();
 		landscapeManager.AddComponent<ItemHandler>();
 
-		new GameObject("Input Manager").AddComponent<InGameInputManager>();
+		GameObject inputManager = new GameObject("Input Manager");
+		inputManager.AddComponent<JoystickController>();
+		inputManager.AddComponent<InGameInputManager>();
 
 		GameObject planePrefab = Prefabs.planes[Globals.selectedPlane.index];
 		Object.Instantiate(planePrefab).name = planePrefab.name;
@@ -158,6 +198,22 @@ public static class Scenes
 			go.transform.SetParent(parent.transform, false);
 		}
 		return go;
+	}
+
+	// The message box's texts and buttons sit in its panel, so they show only while it is open.
+	static void MessageBox()
+	{
+		GameObject messageBox = Widget("panelMessageBox", null);
+		foreach (string name in new[] { "btnMessageBoxClose", "btnMessageBoxOK", "lblMessageBoxMessage", "lblMessageBoxButton" })
+		{
+			Widget(name, messageBox);
+		}
+	}
+
+	// EventDisplayer's banner: its text shows only while the banner is in.
+	static void EventBanner()
+	{
+		Widget("lblEventDisplayer", Widget("panelEventDisplayer", null));
 	}
 
 	static void MakeCamera(Vector3 position)

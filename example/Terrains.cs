@@ -7,7 +7,8 @@ using UnityEngine;
 /// along its local -x from its pivot and sideways along its local +z, so its mesh box is local
 /// x -2 HALF..0, z 0..2 HALF. Each holds "Items" markers (ItemHandler, HandicapHandler); a turn tile
 /// holds a wall tagged "TerrainCollider" across its far side, which a plane that did not turn
-/// flies into.
+/// flies into; the tile's layer is T4MObj, and the wall's TerrainCenterPositioner centres it
+/// sideways.
 /// </summary>
 public static class Terrains
 {
@@ -48,8 +49,9 @@ public static class Terrains
 	{
 		GameObject tile = Tile(name, tag);
 		Marker(tile, "Coin456", 0.4f * HALF);
-		GameObject wall = Prefabs.Child(tile, "Wall", new Vector3(-2f * HALF + 5f, 40f, HALF));
+		GameObject wall = Prefabs.Child(tile, "Wall", new Vector3(-2f * HALF + 5f, 40f, 0f));
 		wall.tag = "TerrainCollider";
+		wall.AddComponent<TerrainCenterPositioner>();
 		wall.AddComponent<BoxCollider>().size = new Vector3(10f, 80f, 2f * HALF);
 		return tile;
 	}
@@ -59,6 +61,7 @@ public static class Terrains
 	{
 		GameObject tile = new GameObject(name);
 		tile.tag = tag;
+		tile.layer = LayerMask.NameToLayer("T4MObj");
 		tile.transform.position = new Vector3(0f, 10000f, 0f);
 		tile.AddComponent<Renderer>().localBounds = new Bounds(new Vector3(-HALF, 0f, HALF), new Vector3(2f * HALF, 2f, 2f * HALF));
 		Prefabs.Child(tile, "Items", Vector3.zero);

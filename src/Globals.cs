@@ -33,7 +33,8 @@ public static class Globals
 	public static bool showHintOnLoading;
 
 	public static bool isShowingTutorial;
-	public static bool isShowingFreeCoins;
+	// The garage shows its free-coins tab (and the menu its badge).
+	public static bool isShowingFreeCoins = true;
 
 	public static VideoAdLocation videoAdLocation;
 

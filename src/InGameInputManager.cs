@@ -2,9 +2,10 @@ using UnityEngine;
 
 /// <summary>
 /// Turns the in-game input into horizontalTilt and verticalTilt (-1..1, steering) and
-/// screenFireTouched (boss fights), per Globals.controlSettings. Touch: a finger on the joystick
-/// half of the screen (joystickLocation) is an on-screen joystick, dragged a quarter of the screen
-/// height for full deflection; a finger on the other half fires. An axis set to Tilt reads the
+/// screenFireTouched (boss fights), per Globals.controlSettings. Touch: the JoystickController on
+/// this object turns the drag of the first finger into the joystick axes, a quarter of the screen
+/// height for full deflection; a finger on the joystick half of the screen (joystickLocation)
+/// shows the on-screen joystick, a finger on the other half fires. An axis set to Tilt reads the
 /// accelerometer instead; with no touch axis every finger fires. Mouse: the cursor's place on the
 /// screen steers and the button fires. Works like MenuInputManager.
 /// </summary>
@@ -18,10 +19,13 @@ public class InGameInputManager : MonoBehaviour
 	[HideInInspector] public Vector3 screenJoystickStartPoint = new Vector3(0, 0, 0);
 	[HideInInspector] public Vector3 screenJoystickLimitedPoint = new Vector3(0, 0, 0);
 
-	private float horizontalAxis;
-	private float verticalAxis;
 	private float joystickSize = 0.25f;
-	private float returnDamping = 7f;
+	private JoystickController joystickController;
+
+	void Start()
+	{
+		joystickController = GetComponent<JoystickController>();
+	}
 
 	void Update()
 	{
@@ -42,9 +46,6 @@ public class InGameInputManager : MonoBehaviour
 			return;
 		}
 
-		// Higher maneuverability makes the joystick spring back faster once released.
-		returnDamping = 3f + Globals.selectedPlane.maneuverability / 20f;
-
 		bool usesJoystick = settings.horizontalControllerMode == ControllerMode.Touch || settings.verticalControllerMode == ControllerMode.Touch;
 		bool joystickFingerFound = false;
 		screenFireTouched = false;
@@ -64,24 +65,22 @@ public class InGameInputManager : MonoBehaviour
 			}
 			else if (!joystickFingerFound)
 			{
-				// Only the first finger on the joystick half steers; it anchors where it lands.
+				// The first finger on the joystick half shows the joystick where it lands.
 				joystickFingerFound = true;
 				if (!screenJoystickTouched || touch.phase == TouchPhase.Began)
 				{
 					screenJoystickTouched = true;
 					screenJoystickStartPoint = touch.position;
 				}
-				horizontalAxis = (touch.position.x - screenJoystickStartPoint.x) / screenHeight;
-				verticalAxis = (touch.position.y - screenJoystickStartPoint.y) / screenHeight;
 			}
 		}
 
 		if (!joystickFingerFound)
 		{
 			screenJoystickTouched = false;
-			horizontalAxis = Mathf.Lerp(horizontalAxis, 0, Time.deltaTime * returnDamping);
-			verticalAxis = Mathf.Lerp(verticalAxis, 0, Time.deltaTime * returnDamping);
 		}
+		float horizontalAxis = joystickController.horizontalAxis;
+		float verticalAxis = joystickController.verticalAxis;
 
 		float sensitivityCoeff = settings.GetSensitivityCoeff();
 		float invSensitivityCoeff = 1f / sensitivityCoeff;

@@ -4,7 +4,8 @@ using UnityEngine;
 /// Counts the run's events for the active missions (MissionManager on "Main Manager"). Run
 /// missions count this run only; permanent ones add the run to the count they had when the run
 /// started (tmpVal). Distances are in miles (GameStats.flyDistance). A mission that reaches its
-/// target is marked completed; InGameMenuManager shows and saves it at the end of the run.
+/// target is marked completed and announced by the EventDisplayer on the same object;
+/// InGameMenuManager shows and saves it at the end of the run.
 /// </summary>
 public class InGameMissionController : MonoBehaviour
 {
@@ -14,6 +15,7 @@ public class InGameMissionController : MonoBehaviour
 	private MissionManager missionManager;
 	private LandscapeManager landscapeManager;
 	private PlaneMover planeMover;
+	private EventDisplayer eventDisplayer;
 
 	private bool wasAlive = true;
 	private float lastFlyDistance;
@@ -31,6 +33,7 @@ public class InGameMissionController : MonoBehaviour
 		missionManager = GameObject.Find("Main Manager").GetComponent<MissionManager>();
 		landscapeManager = GameObject.Find("Landscape Manager").GetComponent<LandscapeManager>();
 		planeMover = GameObject.FindGameObjectWithTag("Plane" + Globals.selectedPlane.index).GetComponent<PlaneMover>();
+		eventDisplayer = GetComponent<EventDisplayer>();
 
 		foreach (int missionID in missionManager.activeMissionList)
 		{
@@ -301,5 +304,6 @@ public class InGameMissionController : MonoBehaviour
 	{
 		mission.currentCount = mission.targetCount;
 		mission.isCompleted = true;
+		eventDisplayer.DisplayEvent(LanguageHelper.GetMissionText(mission.missionType, mission.targetCount), EventDisplayType.MissionEvent);
 	}
 }

@@ -597,6 +597,7 @@ public class MenuManager : MonoBehaviour
 			gpSignInCheckTimer = 0f;
 		}
 		UpdateAirplanes ();
+		UpdatePlaneSelection ();
 		lastRealTime = Time.realtimeSinceStartup;
 	}
 	
@@ -1215,6 +1216,24 @@ public class MenuManager : MonoBehaviour
 		}
 	}
 	
+	
+	// A swipe on the garage's plane tab selects the next (left) or previous (right) plane and moves
+	// the camera to it; CalculateShaders allows Play once the camera has arrived.
+	private void UpdatePlaneSelection ()
+	{
+		SwipeDetector swipeDetector = gameObject.GetComponent<SwipeDetector>();
+		SwipeDetector.SwipeDirection swipe = swipeDetector.lastSwipe;
+		swipeDetector.lastSwipe = SwipeDetector.SwipeDirection.None;
+		int index = Globals.selectedPlane.index + (swipe == SwipeDetector.SwipeDirection.Left ? 1 : (swipe == SwipeDetector.SwipeDirection.Right ? -1 : 0));
+		if(index == Globals.selectedPlane.index || index < 0 || index >= MenuGlobals.planeCount ||
+			MenuGlobals.menuState != MenuState.GarageMenu || MenuGlobals.activeGaragePanel != GaragePanel.Plane){
+			return;
+		}
+		Globals.selectedPlane.index = index;
+		Vector3 cameraPos = Camera.main.transform.position;
+		cameraPos.x = MenuGlobals.cameraXOffset + index * MenuGlobals.planeDistance;
+		iTween.MoveTo(Camera.main.gameObject, iTween.Hash("position", cameraPos, "time", 0.5f, "ignoretimescale", Time.timeScale <= 0.9f));
+	}
 	
 	private void MoveAirplanesIn ()
 	{

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Reflection.Emit;
 using UnityEngine;
 using Xunit;
 
@@ -22,9 +24,27 @@ public class GameSession
 		Type[] plugins = { typeof(TPIAPManager), typeof(TPVideoManager), typeof(TPAdmobManager), typeof(TPGameServicesManager) };
 		foreach (Type type in typeof(Globals).Assembly.GetTypes().Concat(plugins))
 		{
-			if (type.TypeInitializer != null && !type.IsGenericTypeDefinition)
+			if (type.IsGenericTypeDefinition)
 			{
-				type.TypeInitializer.Invoke(null, null);
+				continue;
+			}
+			// The compiler leaves out initializers to default values, so every static field is
+			// cleared first; .NET runs a type initializer only once through reflection, so it is
+			// called again from IL.
+			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				if (!field.IsLiteral && !field.IsInitOnly)
+				{
+					field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+				}
+			}
+			if (type.TypeInitializer != null)
+			{
+				DynamicMethod rerun = new DynamicMethod("Rerun", null, Type.EmptyTypes, type.Module, true);
+				ILGenerator il = rerun.GetILGenerator();
+				il.Emit(OpCodes.Call, type.TypeInitializer);
+				il.Emit(OpCodes.Ret);
+				rerun.Invoke(null, null);
 			}
 		}
 		PlayerPrefs.FilePath = this.prefsPath;

@@ -1,4 +1,6 @@
 // Stand-in for the in-app purchase plugin: the store answers unpaid; no product is available, every purchase fails and a restore restores nothing. Only a test's own call makes a purchase succeed.
+using System.Collections.Generic;
+
 public delegate void IAPPurchaseConsumableSuccessHandler(string productId);
 public delegate void IAPPurchaseConsumableFailHandler();
 public delegate void IAPPurchaseNonconsumableSuccessHandler(string productId);
@@ -78,12 +80,17 @@ public static class TPIAPManager
 		TPPluginCallbacks.Later(1f, () => { requestState = IAPRequestState.NotAvailable; });
 	}
 
-	/// <summary>The purchase is not paid: the fail event follows a moment later.</summary>
+	// Purchases waiting for the store's answer; a test's TestPurchaseSucceeds answers one paid.
+	private static List<string> pendingPurchases = new List<string>();
+
+	/// <summary>The purchase is not paid: the fail event follows a moment later, unless a test's
+	/// own call has answered it paid by then.</summary>
 	public static void PurchaseConsumableProduct(string productId)
 	{
+		pendingPurchases.Add(productId);
 		TPPluginCallbacks.Later(0.5f, () =>
 		{
-			if (iapPurchaseConsumableFailEvent != null)
+			if (pendingPurchases.Remove(productId) && iapPurchaseConsumableFailEvent != null)
 			{
 				iapPurchaseConsumableFailEvent();
 			}
@@ -102,9 +109,11 @@ public static class TPIAPManager
 	{
 	}
 
-	/// <summary>Test only: the store reports that productId was paid for, raising its success event.</summary>
+	/// <summary>Test only: the store reports that productId was paid for, raising its success event;
+	/// a pending purchase of it then gets no fail answer.</summary>
 	public static void TestPurchaseSucceeds(string productId)
 	{
+		pendingPurchases.Remove(productId);
 		bool isConsumable = productId.StartsWith("coin") || productId.StartsWith("gem");
 		if (isConsumable)
 		{
