@@ -1,26 +1,39 @@
+using System;
 using System.Globalization;
 using UnityEngine;
 using Xunit;
 
 public class BossTests
 {
+	float bar = 1f;
+	bool hitByAmmo;
+
 	/// <summary>
-	/// A new player's first run, flown like a player would: OK on each tutorial, the left finger on
-	/// the fire half all along, the device tilted into each turn, until the first boss is dead, the
-	/// plane is dead, or 100 s have passed. Returns the lowest health bar value seen and whether the
-	/// boss's ammo (a missile or shell, an Obstacle) took health off the plane during the fight.
+	/// A first run on Easy, steered by tilt (and the finger) with the given boss next in the pool.
 	/// </summary>
-	static (float bar, bool hitByAmmo) FlyToTheWaterAndFight(GameSession game, int bossPoolIndex)
+	static GameSession StartRun(int bossPoolIndex)
 	{
-		game.Run("wait 5", "click OnMainGarageClicked", "wait 2", "click OnGaragePlayClicked", "wait 2",
+		var game = new GameSession();
+		game.Run("wait 5");
+		Globals.playerActions.everShownInitialControls = false;
+		game.Run("click OnMainGarageClicked", "wait 2", "click OnGaragePlayClicked", "wait 2",
 			"click OnEasyClicked", "wait 1", "click OnInitialControls3Clicked", "wait 3", "touch 100 360");
 		GameObject.Find("Main Manager").GetComponent<HandicapPoolManager>().bossPoolIndex = bossPoolIndex;
+		return game;
+	}
+
+	/// <summary>
+	/// Flies like a player: OK on each tutorial, the left finger on the fire half all along, the
+	/// device tilted into each turn, until done, the plane's death, or 100 s. Keeps the lowest boss
+	/// health bar seen and whether the boss's ammo (a missile or shell, an Obstacle) took health off
+	/// the plane.
+	/// </summary>
+	void Fly(GameSession game, Func<bool> done)
+	{
 		LandscapeManager landscape = GameObject.Find("Landscape Manager").GetComponent<LandscapeManager>();
 		PlaneMover plane = GameObject.FindGameObjectWithTag("Plane0").GetComponent<PlaneMover>();
 		MessageBoxManager messageBox = GameObject.Find("Game Manager").GetComponent<MessageBoxManager>();
-		float bar = 1f;
-		bool hitByAmmo = false;
-		for (int i = 0; i < 400 && Globals.selectedPlane.isAlive && Globals.gameStats.killedBossCount == 0; i++)
+		for (int i = 0; i < 400 && Globals.selectedPlane.isAlive && !done(); i++)
 		{
 			if (messageBox.IsActive())
 			{
@@ -43,19 +56,18 @@ public class BossTests
 				bar = Mathf.Min(bar, float.Parse(game.Label("progBossHealth"), CultureInfo.InvariantCulture));
 			}
 		}
-		return (bar, hitByAmmo);
 	}
 
 	[Fact]
 	public void TheHelicopterOnTheWaterIsShotDownForAGem()
 	{
-		var game = new GameSession();
+		var game = StartRun(0);
 		int lifetimeKills = Globals.playerStats.lifetimeKilledBossCount;
-		var fight = FlyToTheWaterAndFight(game, 0);
+		Fly(game, () => Globals.gameStats.killedBossCount > 0);
 
 		Assert.Equal(1, Globals.gameStats.killedBossCount);
-		Assert.True(fight.bar < 0.1f);
-		Assert.True(fight.hitByAmmo, "a missile hit the plane");
+		Assert.True(bar < 0.1f);
+		Assert.True(hitByAmmo, "a missile hit the plane");
 		Assert.Equal(lifetimeKills + 1, Globals.playerStats.lifetimeKilledBossCount);
 
 		// The reward flies to the counter, then the stage goes on to the desert.
@@ -63,18 +75,19 @@ public class BossTests
 		game.Run("wait 3");
 		Assert.Equal(gems + 1, Globals.playerStats.totalGems);
 		Assert.Equal(Globals.gameStats.pickedGem.ToString(), game.Label("lblInGameGem"));
-		game.Run("wait 5");
-		Assert.NotEqual("Water", GameObject.Find("Landscape Manager").GetComponent<LandscapeManager>().currentTerrain.tag);
+		LandscapeManager landscape = GameObject.Find("Landscape Manager").GetComponent<LandscapeManager>();
+		Fly(game, () => landscape.currentTerrain.tag == "WaterToDesert");
+		Assert.Equal("WaterToDesert", landscape.currentTerrain.tag);
 	}
 
 	[Fact]
 	public void TheGunboatAtSeaLevelCanBeShotDown()
 	{
-		var game = new GameSession();
-		var fight = FlyToTheWaterAndFight(game, 1);
+		var game = StartRun(1);
+		Fly(game, () => Globals.gameStats.killedBossCount > 0);
 
 		Assert.Equal(1, Globals.gameStats.killedBossCount);
-		Assert.True(fight.bar < 0.1f);
-		Assert.True(fight.hitByAmmo, "a shell hit the plane");
+		Assert.True(bar < 0.1f);
+		Assert.True(hitByAmmo, "a shell hit the plane");
 	}
 }

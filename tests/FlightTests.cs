@@ -10,7 +10,7 @@ public class FlightTests
 		return GameObject.FindGameObjectWithTag("Plane" + Globals.selectedPlane.index).GetComponent<PlaneMover>();
 	}
 
-	// A player who has seen the tutorials, with the default control settings.
+	// A player who has seen the tutorials (and the control choice where controlsChosen).
 	static GameSession NewGame(bool controlsChosen)
 	{
 		GameSession game = new GameSession();
@@ -18,7 +18,6 @@ public class FlightTests
 		{
 			field.SetValue(Globals.tutorialManager, true);
 		}
-		Globals.controlSettings = new ControlSettings();
 		Globals.playerActions.everShownInitialControls = controlsChosen;
 		return game;
 	}

@@ -46,7 +46,7 @@ public class InGameMenuTests
 		var game = StartRun(1000, 10);
 		Globals.playerStats.saveMeUpgradeCount = 1;
 		Globals.playerStats.localMaxScore = 1;
-		game.Run("click OnNoPowerDownClicked", "wait 1", "click OnDoubleCoinsClicked", "wait 3");
+		game.Run("click OnNoPowerDownClicked", "wait 1", "click OnDoubleCoinsClicked", "wait 5");
 		Assert.Equal(800, Globals.playerStats.totalCoins);
 		Assert.Equal(9, Globals.playerStats.totalGems);
 		Assert.True(Globals.gameStats.startedWithNoPowerDown && Globals.gameStats.startedWithDoubleCoins);

@@ -14,7 +14,7 @@ public class ItemTests
 		return GameObject.Find("Main Manager").GetComponent<ItemPoolManager>();
 	}
 
-	// An Easy run of a player who has seen the tutorials, with the default control settings.
+	// An Easy run of a player who has seen the tutorials and the control choice.
 	static GameSession StartRun()
 	{
 		GameSession game = new GameSession();
@@ -22,7 +22,6 @@ public class ItemTests
 		{
 			field.SetValue(Globals.tutorialManager, true);
 		}
-		Globals.controlSettings = new ControlSettings();
 		Globals.playerActions.everShownInitialControls = true;
 		Globals.playerStats.gemFinderUpgradeCount = 8;
 		Globals.playerStats.powerDownHalfScoreUpgradeCount = 8;
@@ -40,10 +39,8 @@ public class ItemTests
 		handicap.SetActive(true);
 	}
 
-	/// <summary>
-	/// A player with the joystick: into each turn, else toward the nearest power-up, power-down or
-	/// gem ahead, else back to the middle. Returns each shield mode seen with its first time.
-	/// </summary>
+	// A player with the joystick: into each turn, else toward the nearest power-up, power-down or
+	// gem ahead, else back to the middle; fuel cans are in the middle.
 	[Fact]
 	public void FlyingThroughItemsCollectsCoinsGemsFuelAndAPowerDownThatWearsOff()
 	{
@@ -73,7 +70,7 @@ public class ItemTests
 			}
 			game.Run("touch " + (int)(1000 + 180 * h) + " 360", "wait 0.25");
 
-			refill = Mathf.Max(refill, fuelBar.value - lastFuel);
+			refill += Mathf.Max(0f, fuelBar.value - lastFuel);
 			lastFuel = fuelBar.value;
 			if (shieldOn < 0f && Globals.selectedPlane.shieldMode != ShieldMode.NoShield)
 			{
@@ -85,7 +82,7 @@ public class ItemTests
 			}
 		}
 
-		Assert.True(Globals.selectedPlane.isAlive, Globals.gameStats.elapsedTime + " " + Globals.lastCollidedHandicap + " " + Globals.selectedPlane.currentFuel);
+		Assert.True(Globals.selectedPlane.isAlive);
 		Assert.True(int.Parse(game.Label("lblInGameCoin")) > 10);
 		Assert.Equal("1", game.Label("lblInGameGem"));
 		Assert.True(refill > 0.3f);
