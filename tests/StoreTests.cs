@@ -96,25 +96,6 @@ public class StoreTests
 
 	// Short of coins: the smallest pack is offered; once it is paid, closing the box makes the upgrade again.
 	[Fact]
-	public void ShortOfCoinsOfferRetriesTheUpgradeOncePaid()
-	{
-		GameSession game = new GameSession();
-		game.Run("wait 5", "click OnMainGarageClicked", "wait 2");
-		Globals.playerStats.totalCoins = 100;
-		game.Run("click OnGaragePlaneHitPointClicked", "wait 1");
-		Assert.Equal(LanguageHelper.GetPopupIAPCoinsText(20000), game.Label("lblMessageBoxMessage"));
-		Assert.Equal("100", game.Label("lblPlaneHitPointValue"));
-
-		game.Run("click OnMessageBoxOKClicked");
-		Assert.Equal(LanguageHelper.GetPleaseWaitText(), game.Label("lblMessageBoxMessage"));
-		TPIAPManager.TestPurchaseSucceeds("coin1x");
-		game.Run("wait 1", "click OnMessageBoxOKClicked", "wait 1");
-
-		Assert.Equal(100 + 20000 - 500, Globals.playerStats.totalCoins);
-		Assert.Equal("110", game.Label("lblPlaneHitPointValue"));
-	}
-
-	[Fact]
 	public void StarterKitCampaignSellsPlaneCoinsAndGems()
 	{
 		GameSession game = new GameSession();

@@ -13,7 +13,7 @@ public class UpgradesTests
 	}
 
 	[Fact]
-	public void BuyTwoAbilitiesThenOneAtMaximumAndOneShortOfCoins()
+	public void BuyTwoAbilitiesThenOneShortOfCoins()
 	{
 		GameSession game = Shop(3000);
 		game.Run("click OnUpgradeSaveMeClicked", "wait 0.5", "click OnUpgradeSaveMeClicked", "wait 0.5");
