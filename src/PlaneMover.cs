@@ -64,6 +64,7 @@ public class PlaneMover : MonoBehaviour
 		// A new run: fresh run stats, the plane full of health and fuel, and normal time (a restart
 		// from the pause menu comes here paused). The showroom's planes have this script disabled.
 		Globals.ResetGame();
+		Globals.gamesPlayed++;
 		Utility.ResumeGame();
 		trans = transform;
 		landscapeManager = GameObject.Find("Landscape Manager").GetComponent<LandscapeManager>();
