@@ -52,7 +52,7 @@ public class InGameInputManager : MonoBehaviour
 
 		for (int i = 0; i < Input.touchCount; i++)
 		{
-			Touch touch = Input.touches[i];
+			Touch touch = Input.GetTouch(i);
 			if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
 			{
 				continue;

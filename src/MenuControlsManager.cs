@@ -1,44 +1,23 @@
 using UnityEngine;
 
 /// <summary>
-/// The controls panel, opened from the settings: tilt or touch for each axis, sensitivity, up/down
-/// inversion and the joystick side, all kept in Globals.controlSettings (MenuManager saves them
-/// when the panel closes). Its calibration popup takes the device's resting tilt as the zero of
-/// the tilt controls.
+/// The controls panel, opened from the settings (MenuManager saves Globals.controlSettings when it
+/// closes). Its calibration popup takes the device's resting tilt as the zero of the tilt controls.
 /// </summary>
 public class MenuControlsManager : MonoBehaviour
 {
 	private MenuPopupTweener panelControls;
 	private MenuPopupTweener panelCalibration;
 	
-	private GameObject imgControlsHorizontalTouch;
-	private GameObject imgControlsHorizontalTilt;
-	private GameObject imgControlsVerticalTouch;
-	private GameObject imgControlsVerticalTilt;
-	private GameObject imgControlsJoystickLeft;
-	private GameObject imgControlsJoystickRight;
-	private GameObject imgControlsInvert;
-	private UISlider sldControlsSensitivity;
-	
 	void Awake ()
 	{
 		// The panels are still active here, so Find sees them; Start hides them.
 		panelControls = GameObject.Find ("panelControls").GetComponent<MenuPopupTweener>();
 		panelCalibration = GameObject.Find ("panelCalibration").GetComponent<MenuPopupTweener>();
-		
-		imgControlsHorizontalTouch = GameObject.Find ("imgControlsHorizontalTouch");
-		imgControlsHorizontalTilt = GameObject.Find ("imgControlsHorizontalTilt");
-		imgControlsVerticalTouch = GameObject.Find ("imgControlsVerticalTouch");
-		imgControlsVerticalTilt = GameObject.Find ("imgControlsVerticalTilt");
-		imgControlsJoystickLeft = GameObject.Find ("imgControlsJoystickLeft");
-		imgControlsJoystickRight = GameObject.Find ("imgControlsJoystickRight");
-		imgControlsInvert = GameObject.Find ("imgControlsInvert");
-		sldControlsSensitivity = GameObject.Find ("sldControlsSensitivity").GetComponent<UISlider>();
 	}
 	
 	void Start ()
 	{
-		UpdateControlsButtons ();
 		panelControls.gameObject.SetActive(false);
 		panelCalibration.gameObject.SetActive(false);
 	}
@@ -49,7 +28,6 @@ public class MenuControlsManager : MonoBehaviour
 		MenuGlobals.menuButtonGlobalDelay = delay;
 		MenuGlobals.isPanelControlsActive = true;
 		
-		UpdateControlsButtons ();
 		panelControls.gameObject.SetActive(true);
 		panelControls.MoveIn(false);
 	}
@@ -62,94 +40,6 @@ public class MenuControlsManager : MonoBehaviour
 		MenuGlobals.menuGarbageCollectorTimer = 0;
 		
 		panelControls.MoveOut(false);
-	}
-	
-	private void UpdateControlsButtons ()
-	{
-		ControlSettings controls = Globals.controlSettings;
-		imgControlsHorizontalTouch.SetActive(controls.horizontalControllerMode == ControllerMode.Touch);
-		imgControlsHorizontalTilt.SetActive(controls.horizontalControllerMode == ControllerMode.Tilt);
-		imgControlsVerticalTouch.SetActive(controls.verticalControllerMode == ControllerMode.Touch);
-		imgControlsVerticalTilt.SetActive(controls.verticalControllerMode == ControllerMode.Tilt);
-		imgControlsJoystickLeft.SetActive(controls.joystickLocation == ScreenHalf.ScreenLeft);
-		imgControlsJoystickRight.SetActive(controls.joystickLocation == ScreenHalf.ScreenRight);
-		imgControlsInvert.SetActive(controls.verticalInvert);
-		sldControlsSensitivity.value = controls.sensitivity;
-	}
-	
-	public void OnControlsHorizontalTouchClicked ()
-	{
-		if(MenuGlobals.menuButtonMode != MenuButtonMode.Ready){
-			return;
-		}
-		
-		Globals.controlSettings.horizontalControllerMode = ControllerMode.Touch;
-		UpdateControlsButtons ();
-	}
-	
-	public void OnControlsHorizontalTiltClicked ()
-	{
-		if(MenuGlobals.menuButtonMode != MenuButtonMode.Ready){
-			return;
-		}
-		
-		Globals.controlSettings.horizontalControllerMode = ControllerMode.Tilt;
-		UpdateControlsButtons ();
-	}
-	
-	public void OnControlsVerticalTouchClicked ()
-	{
-		if(MenuGlobals.menuButtonMode != MenuButtonMode.Ready){
-			return;
-		}
-		
-		Globals.controlSettings.verticalControllerMode = ControllerMode.Touch;
-		UpdateControlsButtons ();
-	}
-	
-	public void OnControlsVerticalTiltClicked ()
-	{
-		if(MenuGlobals.menuButtonMode != MenuButtonMode.Ready){
-			return;
-		}
-		
-		Globals.controlSettings.verticalControllerMode = ControllerMode.Tilt;
-		UpdateControlsButtons ();
-	}
-	
-	public void OnControlsJoystickLeftClicked ()
-	{
-		if(MenuGlobals.menuButtonMode != MenuButtonMode.Ready){
-			return;
-		}
-		
-		Globals.controlSettings.joystickLocation = ScreenHalf.ScreenLeft;
-		UpdateControlsButtons ();
-	}
-	
-	public void OnControlsJoystickRightClicked ()
-	{
-		if(MenuGlobals.menuButtonMode != MenuButtonMode.Ready){
-			return;
-		}
-		
-		Globals.controlSettings.joystickLocation = ScreenHalf.ScreenRight;
-		UpdateControlsButtons ();
-	}
-	
-	public void OnControlsInvertClicked ()
-	{
-		if(MenuGlobals.menuButtonMode != MenuButtonMode.Ready){
-			return;
-		}
-		
-		Globals.controlSettings.verticalInvert = !Globals.controlSettings.verticalInvert;
-		UpdateControlsButtons ();
-	}
-	
-	public void OnControlsSensitivitySliderChange ()
-	{
-		Globals.controlSettings.sensitivity = sldControlsSensitivity.value;
 	}
 	
 	/// <summary>

@@ -29,7 +29,7 @@ public class PopupIAPManager : MonoBehaviour
 	
 	public void HandleCoinPopup (int cost, GameObject target, string componentName, string methodName)
 	{
-		int[] amounts = { 20000, 60000, WithDiscount(2, 250000, 315000), WithDiscount(3, 700000, 875000), WithDiscount(4, 1800000, 2250000) };
+		int[] amounts = { 20000, 60000, WithDiscount(DiscountCampaignType.DiscountSet3, 250000, 315000), WithDiscount(DiscountCampaignType.DiscountSet4, 700000, 875000), WithDiscount(DiscountCampaignType.DiscountSet5, 1800000, 2250000) };
 		string[] ids = { TPIAPManager.coin1xStr, TPIAPManager.coin2xStr, TPIAPManager.coin3xStr, TPIAPManager.coin4xStr, TPIAPManager.coin5xStr };
 		string[] prices = { TPIAPManager.coin1xPrice, TPIAPManager.coin2xPrice, TPIAPManager.coin3xPrice, TPIAPManager.coin4xPrice, TPIAPManager.coin5xPrice };
 		
@@ -39,7 +39,7 @@ public class PopupIAPManager : MonoBehaviour
 	
 	public void HandleGemPopup (int cost, GameObject target, string componentName, string methodName)
 	{
-		int[] amounts = { 20, 60, WithDiscount(2, 250, 315), WithDiscount(3, 700, 875), WithDiscount(4, 1800, 2250) };
+		int[] amounts = { 20, 60, WithDiscount(DiscountCampaignType.DiscountSet3, 250, 315), WithDiscount(DiscountCampaignType.DiscountSet4, 700, 875), WithDiscount(DiscountCampaignType.DiscountSet5, 1800, 2250) };
 		string[] ids = { TPIAPManager.gem1xStr, TPIAPManager.gem2xStr, TPIAPManager.gem3xStr, TPIAPManager.gem4xStr, TPIAPManager.gem5xStr };
 		string[] prices = { TPIAPManager.gem1xPrice, TPIAPManager.gem2xPrice, TPIAPManager.gem3xPrice, TPIAPManager.gem4xPrice, TPIAPManager.gem5xPrice };
 		
@@ -51,9 +51,9 @@ public class PopupIAPManager : MonoBehaviour
 	/// Packs 3, 4 and 5 pay the bigger amount on the day of their discount set, as the store's
 	/// purchase handlers credit them.
 	/// </summary>
-	private int WithDiscount (int pack, int amount, int discountAmount)
+	private int WithDiscount (DiscountCampaignType set, int amount, int discountAmount)
 	{
-		if (Globals.hasDiscountCampaign && (int)Globals.discountCampaignType == pack - 2)
+		if (Globals.hasDiscountCampaign && Globals.discountCampaignType == set)
 		{
 			return discountAmount;
 		}

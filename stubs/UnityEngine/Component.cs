@@ -29,11 +29,6 @@ namespace UnityEngine
 			set { m_GameObject.tag = value; }
 		}
 
-		public bool CompareTag(string tag)
-		{
-			return m_GameObject.tag == tag;
-		}
-
 		public T GetComponent<T>()
 		{
 			return m_GameObject.GetComponent<T>();
@@ -54,69 +49,14 @@ namespace UnityEngine
 			return m_GameObject.GetComponents<T>();
 		}
 
-		public Component[] GetComponents(Type type)
-		{
-			return m_GameObject.GetComponents(type);
-		}
-
 		public T GetComponentInChildren<T>()
 		{
 			return m_GameObject.GetComponentInChildren<T>();
 		}
 
-		public T GetComponentInChildren<T>(bool includeInactive)
-		{
-			return m_GameObject.GetComponentInChildren<T>(includeInactive);
-		}
-
-		public Component GetComponentInChildren(Type type)
-		{
-			return m_GameObject.GetComponentInChildren(type);
-		}
-
 		public T[] GetComponentsInChildren<T>()
 		{
 			return m_GameObject.GetComponentsInChildren<T>();
-		}
-
-		public T[] GetComponentsInChildren<T>(bool includeInactive)
-		{
-			return m_GameObject.GetComponentsInChildren<T>(includeInactive);
-		}
-
-		public void SendMessage(string methodName)
-		{
-			m_GameObject.SendMessage(methodName);
-		}
-
-		public void SendMessage(string methodName, object value)
-		{
-			m_GameObject.SendMessage(methodName, value);
-		}
-
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
-		{
-			m_GameObject.SendMessage(methodName, value, options);
-		}
-
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			m_GameObject.SendMessage(methodName, options);
-		}
-
-		public void BroadcastMessage(string methodName)
-		{
-			m_GameObject.BroadcastMessage(methodName);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter)
-		{
-			m_GameObject.BroadcastMessage(methodName, parameter);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			m_GameObject.BroadcastMessage(methodName, parameter, options);
 		}
 	}
 
@@ -140,11 +80,6 @@ namespace UnityEngine
 					Engine.SyncEnabled(mb);
 				}
 			}
-		}
-
-		public bool isActiveAndEnabled
-		{
-			get { return m_Enabled && m_GameObject.activeInHierarchy; }
 		}
 	}
 }

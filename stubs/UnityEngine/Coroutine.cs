@@ -23,8 +23,6 @@ namespace UnityEngine
 		internal enum Wait { Frame, Seconds, Other }
 
 		internal MonoBehaviour owner;
-		internal IEnumerator routine;
-		internal string methodName;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal bool done;
 		internal Wait wait;

@@ -10,34 +10,9 @@ namespace UnityEngine
 			Console.WriteLine(message);
 		}
 
-		public static void Log(object message, Object context)
-		{
-			Console.WriteLine(message);
-		}
-
-		public static void LogWarning(object message)
-		{
-			Console.WriteLine("Warning: " + message);
-		}
-
-		public static void LogWarning(object message, Object context)
-		{
-			Console.WriteLine("Warning: " + message);
-		}
-
 		public static void LogError(object message)
 		{
 			Console.WriteLine("Error: " + message);
-		}
-
-		public static void LogError(object message, Object context)
-		{
-			Console.WriteLine("Error: " + message);
-		}
-
-		public static void LogException(Exception exception)
-		{
-			Engine.LogException(exception);
 		}
 	}
 }

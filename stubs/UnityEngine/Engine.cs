@@ -224,7 +224,7 @@ namespace UnityEngine
 				IEnumerator routine = Call(b, b.messages.Start, null) as IEnumerator;
 				if (routine != null)
 				{
-					StartCoroutine(b, routine, null);
+					StartCoroutine(b, routine);
 				}
 			}
 		}
@@ -328,7 +328,7 @@ namespace UnityEngine
 				IEnumerator routine = Call(mb, m, Args(m, value)) as IEnumerator;
 				if (routine != null)
 				{
-					StartCoroutine(mb, routine, null);
+					StartCoroutine(mb, routine);
 				}
 			}
 			return received;
@@ -985,7 +985,7 @@ namespace UnityEngine
 
 		// ---- coroutines ----
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine == null)
 			{
@@ -998,8 +998,6 @@ namespace UnityEngine
 			}
 			Coroutine co = new Coroutine();
 			co.owner = owner;
-			co.routine = routine;
-			co.methodName = methodName;
 			co.stack.Push(routine);
 			coroutines.Add(co);
 			Step(co);
@@ -1122,30 +1120,6 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine, Coroutine which, string methodName)
-		{
-			foreach (Coroutine co in coroutines)
-			{
-				if ((object)co.owner != (object)owner || co.done)
-				{
-					continue;
-				}
-				if (routine != null && co.routine != routine)
-				{
-					continue;
-				}
-				if (which != null && co != which)
-				{
-					continue;
-				}
-				if (methodName != null && co.methodName != methodName)
-				{
-					continue;
-				}
-				co.done = true;
-			}
-		}
-
 		// ---- Invoke ----
 
 		sealed class Invocation
@@ -1191,29 +1165,6 @@ namespace UnityEngine
 				}
 				CallByName(inv.owner, inv.methodName, null, false);
 			}
-		}
-
-		internal static void CancelInvokes(MonoBehaviour owner, string methodName)
-		{
-			foreach (Invocation inv in invokes)
-			{
-				if ((object)inv.owner == (object)owner && (methodName == null || inv.methodName == methodName))
-				{
-					inv.cancelled = true;
-				}
-			}
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string methodName)
-		{
-			foreach (Invocation inv in invokes)
-			{
-				if (!inv.cancelled && (object)inv.owner == (object)owner && (methodName == null || inv.methodName == methodName))
-				{
-					return true;
-				}
-			}
-			return false;
 		}
 
 		// ---- triggers ----

@@ -25,10 +25,6 @@ namespace UnityEngine
 		// A blank object made where the unwritten scene would have held one (see Find).
 		public bool isPlaceholder;
 
-		public GameObject() : this("New Game Object")
-		{
-		}
-
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -36,14 +32,6 @@ namespace UnityEngine
 			m_Transform.m_GameObject = this;
 			components.Add(m_Transform);
 			Engine.Register(this);
-		}
-
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type t in components)
-			{
-				AddComponent(t);
-			}
 		}
 
 		public Transform transform
@@ -82,11 +70,6 @@ namespace UnityEngine
 			}
 			m_ActiveSelf = value;
 			Engine.RefreshActive(this);
-		}
-
-		public bool CompareTag(string tag)
-		{
-			return this.tag == tag;
 		}
 
 		// ---- components ----
@@ -193,27 +176,6 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		public Component[] GetComponents(Type type)
-		{
-			List<Component> list = new List<Component>();
-			foreach (Component c in components)
-			{
-				if (type.IsInstanceOfType(c))
-				{
-					list.Add(c);
-				}
-			}
-			if (list.Count == 0 && isPlaceholder)
-			{
-				Component added = AddForPlaceholder(type);
-				if ((object)added != null)
-				{
-					list.Add(added);
-				}
-			}
-			return list.ToArray();
-		}
-
 		public T GetComponentInChildren<T>()
 		{
 			return GetComponentInChildren<T>(false);
@@ -241,28 +203,6 @@ namespace UnityEngine
 				}
 			}
 			return default(T);
-		}
-
-		public Component GetComponentInChildren(Type type)
-		{
-			if (!activeInHierarchy)
-			{
-				return null;
-			}
-			Component c = GetComponentNoPlaceholder(type);
-			if ((object)c != null)
-			{
-				return c;
-			}
-			foreach (Transform child in m_Transform.children)
-			{
-				c = child.m_GameObject.GetComponentInChildren(type);
-				if ((object)c != null)
-				{
-					return c;
-				}
-			}
-			return null;
 		}
 
 		public T[] GetComponentsInChildren<T>()
@@ -298,16 +238,6 @@ namespace UnityEngine
 
 		// ---- messages ----
 
-		public void SendMessage(string methodName)
-		{
-			Engine.SendMessage(this, methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
-		public void SendMessage(string methodName, object value)
-		{
-			Engine.SendMessage(this, methodName, value, SendMessageOptions.RequireReceiver);
-		}
-
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			Engine.SendMessage(this, methodName, value, options);
@@ -316,44 +246,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName, SendMessageOptions options)
 		{
 			Engine.SendMessage(this, methodName, null, options);
-		}
-
-		public void BroadcastMessage(string methodName)
-		{
-			BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter)
-		{
-			BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			List<GameObject> targets = new List<GameObject>();
-			CollectActive(targets);
-			bool received = false;
-			foreach (GameObject go in targets)
-			{
-				received |= Engine.Deliver(go, methodName, parameter);
-			}
-			if (!received && options == SendMessageOptions.RequireReceiver)
-			{
-				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-			}
-		}
-
-		void CollectActive(List<GameObject> list)
-		{
-			if (!activeInHierarchy)
-			{
-				return;
-			}
-			list.Add(this);
-			foreach (Transform child in m_Transform.children)
-			{
-				child.m_GameObject.CollectActive(list);
-			}
 		}
 
 		// ---- find ----

@@ -30,11 +30,8 @@ namespace UnityEngine
 		static bool fingerDown;
 		static Vector2 lastPosition;
 		static Touch[] current = new Touch[0];
-		static bool mouseDown;
-		static bool mouseUp;
 		static Vector3 mousePos;
 		static HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
-		static HashSet<KeyCode> keysUp = new HashSet<KeyCode>();
 
 		// ---- host ----
 
@@ -62,13 +59,10 @@ namespace UnityEngine
 
 		internal static void BeginFrame()
 		{
-			mouseDown = false;
-			mouseUp = false;
 			if (hostBegan || (hostDown && !fingerDown))
 			{
 				hostBegan = false;
 				fingerDown = true;
-				mouseDown = true;
 				current = new Touch[] { MakeTouch(TouchPhase.Began, hostPosition) };
 				lastPosition = hostPosition;
 			}
@@ -80,7 +74,6 @@ namespace UnityEngine
 			else if (fingerDown)
 			{
 				fingerDown = false;
-				mouseUp = true;
 				current = new Touch[] { MakeTouch(TouchPhase.Ended, lastPosition) };
 			}
 			else
@@ -89,7 +82,6 @@ namespace UnityEngine
 			}
 			mousePos = new Vector3(lastPosition.x, lastPosition.y, 0f);
 
-			keysUp = keysDown;
 			keysDown = new HashSet<KeyCode>(pressed);
 			pressed.Clear();
 		}
@@ -112,11 +104,8 @@ namespace UnityEngine
 			fingerDown = false;
 			lastPosition = Vector2.zero;
 			current = new Touch[0];
-			mouseDown = false;
-			mouseUp = false;
 			mousePos = Vector3.zero;
 			keysDown = new HashSet<KeyCode>();
-			keysUp = new HashSet<KeyCode>();
 		}
 
 		// ---- game ----
@@ -146,16 +135,6 @@ namespace UnityEngine
 			return button == 0 && fingerDown;
 		}
 
-		public static bool GetMouseButtonDown(int button)
-		{
-			return button == 0 && mouseDown;
-		}
-
-		public static bool GetMouseButtonUp(int button)
-		{
-			return button == 0 && mouseUp;
-		}
-
 		// No joysticks are attached.
 		public static string[] GetJoystickNames()
 		{
@@ -165,16 +144,6 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key)
 		{
 			return keysDown.Contains(key);
-		}
-
-		public static bool GetKey(KeyCode key)
-		{
-			return keysDown.Contains(key);
-		}
-
-		public static bool GetKeyUp(KeyCode key)
-		{
-			return keysUp.Contains(key);
 		}
 	}
 }

@@ -22,22 +22,9 @@ namespace UnityEngine
 			colors = new Dictionary<string, Color>(source.colors);
 		}
 
-		public Color color
-		{
-			get { return GetColor("_Color"); }
-			set { SetColor("_Color", value); }
-		}
-
 		public void SetColor(string propertyName, Color color)
 		{
 			colors[propertyName] = color;
-		}
-
-		// Unset colours read as the shader default, white.
-		public Color GetColor(string propertyName)
-		{
-			Color c;
-			return colors.TryGetValue(propertyName, out c) ? c : Color.white;
 		}
 
 		internal override Object CloneObject()

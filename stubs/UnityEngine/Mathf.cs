@@ -8,19 +8,13 @@ namespace UnityEngine
 		public const float PI = (float)Math.PI;
 		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
-		public const float Infinity = float.PositiveInfinity;
-		public const float NegativeInfinity = float.NegativeInfinity;
 		public static readonly float Epsilon = float.Epsilon;
 
 		public static float Sin(float f) { return (float)Math.Sin(f); }
 		public static float Cos(float f) { return (float)Math.Cos(f); }
-		public static float Acos(float f) { return (float)Math.Acos(f); }
-		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
-		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
 		public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
 
 		public static float Abs(float f) { return Math.Abs(f); }
-		public static int Abs(int value) { return Math.Abs(value); }
 
 		public static float Min(float a, float b) { return a < b ? a : b; }
 		public static int Min(int a, int b) { return a < b ? a : b; }
@@ -39,15 +33,6 @@ namespace UnityEngine
 			return value;
 		}
 
-		public static int Clamp(int value, int min, int max)
-		{
-			if (value < min)
-				value = min;
-			else if (value > max)
-				value = max;
-			return value;
-		}
-
 		public static float Clamp01(float value)
 		{
 			return Clamp(value, 0f, 1f);
@@ -56,33 +41,6 @@ namespace UnityEngine
 		public static float Lerp(float a, float b, float t)
 		{
 			return a + (b - a) * Clamp01(t);
-		}
-
-		public static float LerpUnclamped(float a, float b, float t)
-		{
-			return a + (b - a) * t;
-		}
-
-		// Unity rounds halves to even.
-		public static float Round(float f) { return (float)Math.Round(f); }
-		public static int RoundToInt(float f) { return (int)Math.Round(f); }
-		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
-		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
-
-		public static float Repeat(float t, float length)
-		{
-			return Clamp(t - (float)Math.Floor(t / length) * length, 0f, length);
-		}
-
-		public static float PingPong(float t, float length)
-		{
-			t = Repeat(t, length * 2f);
-			return length - Abs(t - length);
-		}
-
-		public static bool Approximately(float a, float b)
-		{
-			return Abs(b - a) < Max(1E-06f * Max(Abs(a), Abs(b)), Epsilon * 8f);
 		}
 	}
 }

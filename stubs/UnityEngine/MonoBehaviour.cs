@@ -1,4 +1,4 @@
-// Stand-in for Unity's MonoBehaviour (engine): script base; coroutines, Invoke, print. Messages are found by name (Engine).
+// Stand-in for Unity's MonoBehaviour (engine): script base; coroutines, Invoke. Messages are found by name (Engine).
 using System.Collections;
 
 namespace UnityEngine
@@ -15,7 +15,7 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
-			return Engine.StartCoroutine(this, routine, null);
+			return Engine.StartCoroutine(this, routine);
 		}
 
 		public Coroutine StartCoroutine(string methodName)
@@ -32,27 +32,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
 				return null;
 			}
-			return Engine.StartCoroutine(this, routine, methodName);
-		}
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			Engine.StopCoroutines(this, routine, null, null);
-		}
-
-		public void StopCoroutine(Coroutine routine)
-		{
-			Engine.StopCoroutines(this, null, routine, null);
-		}
-
-		public void StopCoroutine(string methodName)
-		{
-			Engine.StopCoroutines(this, null, null, methodName);
-		}
-
-		public void StopAllCoroutines()
-		{
-			Engine.StopCoroutines(this, null, null, null);
+			return Engine.StartCoroutine(this, routine);
 		}
 
 		public void Invoke(string methodName, float time)
@@ -63,31 +43,6 @@ namespace UnityEngine
 		public void InvokeRepeating(string methodName, float time, float repeatRate)
 		{
 			Engine.AddInvoke(this, methodName, time, repeatRate);
-		}
-
-		public void CancelInvoke()
-		{
-			Engine.CancelInvokes(this, null);
-		}
-
-		public void CancelInvoke(string methodName)
-		{
-			Engine.CancelInvokes(this, methodName);
-		}
-
-		public bool IsInvoking()
-		{
-			return Engine.IsInvoking(this, null);
-		}
-
-		public bool IsInvoking(string methodName)
-		{
-			return Engine.IsInvoking(this, methodName);
-		}
-
-		public static void print(object message)
-		{
-			Debug.Log(message);
 		}
 	}
 }

@@ -71,16 +71,6 @@ namespace UnityEngine
 			return Engine.Clone(original, null, true, position, rotation);
 		}
 
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-		{
-			return Engine.Clone(original, parent, true, position, rotation);
-		}
-
-		public static Object Instantiate(Object original, Transform parent)
-		{
-			return Engine.Clone(original, parent, false, Vector3.zero, Quaternion.identity);
-		}
-
 		public static T Instantiate<T>(T original) where T : Object
 		{
 			return (T)Instantiate((Object)original);
@@ -89,16 +79,6 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 		{
 			return (T)Instantiate((Object)original, position, rotation);
-		}
-
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-		{
-			return (T)Instantiate((Object)original, position, rotation, parent);
-		}
-
-		public static T Instantiate<T>(T original, Transform parent) where T : Object
-		{
-			return (T)Instantiate((Object)original, parent);
 		}
 
 		// Copy of a plain engine object (mesh, material...): field-wise copy.
@@ -124,15 +104,6 @@ namespace UnityEngine
 				return;
 			}
 			Engine.ScheduleDestroy(obj, t);
-		}
-
-		public static void DestroyImmediate(Object obj)
-		{
-			if ((object)obj == null || obj.destroyed)
-			{
-				return;
-			}
-			Engine.DestroyNow(obj);
 		}
 
 		public static void DontDestroyOnLoad(Object target)

@@ -1,6 +1,5 @@
-// Stand-in for Unity's PlayerPrefs (engine): typed key/value store persisted to a text file at FilePath (set by the host).
+// Stand-in for Unity's PlayerPrefs (engine): string key/value store persisted to a text file at FilePath (set by the host).
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Text;
 
@@ -8,11 +7,11 @@ namespace UnityEngine
 {
 	public static class PlayerPrefs
 	{
-		static readonly Dictionary<string, object> values = new Dictionary<string, object>();
+		static readonly Dictionary<string, string> values = new Dictionary<string, string>();
 		static string filePath;
 		static bool dirty;
 
-		// The prefs file; setting it loads the file (if any). One line per key: key TAB type(i/f/s) TAB value.
+		// The prefs file; setting it loads the file (if any). One line per key: key TAB value.
 		public static string FilePath
 		{
 			get { return filePath; }
@@ -26,61 +25,14 @@ namespace UnityEngine
 					foreach (string line in File.ReadAllLines(filePath))
 					{
 						string[] parts = line.Split('\t');
-						if (parts.Length != 3)
+						if (parts.Length != 2)
 						{
 							continue;
 						}
-						string key = Unescape(parts[0]);
-						string text = Unescape(parts[2]);
-						if (parts[1] == "i")
-						{
-							values[key] = int.Parse(text, CultureInfo.InvariantCulture);
-						}
-						else if (parts[1] == "f")
-						{
-							values[key] = float.Parse(text, CultureInfo.InvariantCulture);
-						}
-						else
-						{
-							values[key] = text;
-						}
+						values[Unescape(parts[0])] = Unescape(parts[1]);
 					}
 				}
 			}
-		}
-
-		public static int GetInt(string key)
-		{
-			return GetInt(key, 0);
-		}
-
-		public static int GetInt(string key, int defaultValue)
-		{
-			object v;
-			return values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue;
-		}
-
-		public static void SetInt(string key, int value)
-		{
-			values[key] = value;
-			dirty = true;
-		}
-
-		public static float GetFloat(string key)
-		{
-			return GetFloat(key, 0f);
-		}
-
-		public static float GetFloat(string key, float defaultValue)
-		{
-			object v;
-			return values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue;
-		}
-
-		public static void SetFloat(string key, float value)
-		{
-			values[key] = value;
-			dirty = true;
 		}
 
 		public static string GetString(string key)
@@ -90,8 +42,8 @@ namespace UnityEngine
 
 		public static string GetString(string key, string defaultValue)
 		{
-			object v;
-			return values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue;
+			string v;
+			return values.TryGetValue(key, out v) ? v : defaultValue;
 		}
 
 		public static void SetString(string key, string value)
@@ -105,18 +57,6 @@ namespace UnityEngine
 			return values.ContainsKey(key);
 		}
 
-		public static void DeleteKey(string key)
-		{
-			values.Remove(key);
-			dirty = true;
-		}
-
-		public static void DeleteAll()
-		{
-			values.Clear();
-			dirty = true;
-		}
-
 		public static void Save()
 		{
 			dirty = false;
@@ -125,11 +65,9 @@ namespace UnityEngine
 				return;
 			}
 			StringBuilder sb = new StringBuilder();
-			foreach (KeyValuePair<string, object> kv in values)
+			foreach (KeyValuePair<string, string> kv in values)
 			{
-				string type = kv.Value is int ? "i" : kv.Value is float ? "f" : "s";
-				string text = kv.Value is float ? ((float)kv.Value).ToString("R", CultureInfo.InvariantCulture) : System.Convert.ToString(kv.Value, CultureInfo.InvariantCulture);
-				sb.Append(Escape(kv.Key)).Append('\t').Append(type).Append('\t').Append(Escape(text)).Append('\n');
+				sb.Append(Escape(kv.Key)).Append('\t').Append(Escape(kv.Value)).Append('\n');
 			}
 			File.WriteAllText(filePath, sb.ToString());
 		}

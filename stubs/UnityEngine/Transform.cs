@@ -26,11 +26,6 @@ namespace UnityEngine
 			set { SetParent(value, true); }
 		}
 
-		public void SetParent(Transform p)
-		{
-			SetParent(p, true);
-		}
-
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			if ((object)p == (object)m_Parent)
@@ -139,12 +134,6 @@ namespace UnityEngine
 			set { m_LocalScale = value; }
 		}
 
-		public Vector3 localEulerAngles
-		{
-			get { return m_LocalRotation.eulerAngles; }
-			set { m_LocalRotation = Quaternion.Euler(value); }
-		}
-
 		// ---- world ----
 
 		public Vector3 position
@@ -157,12 +146,6 @@ namespace UnityEngine
 		{
 			get { return (object)m_Parent == null ? m_LocalRotation : m_Parent.rotation * m_LocalRotation; }
 			set { m_LocalRotation = (object)m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
-		}
-
-		public Vector3 eulerAngles
-		{
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
 		}
 
 		public Vector3 lossyScale
@@ -184,11 +167,6 @@ namespace UnityEngine
 			set { rotation = Quaternion.LookRotation(value); }
 		}
 
-		public Vector3 right
-		{
-			get { return rotation * Vector3.right; }
-		}
-
 		public Vector3 up
 		{
 			get { return rotation * Vector3.up; }
@@ -207,16 +185,6 @@ namespace UnityEngine
 			return new Vector3(Div(v.x, m_LocalScale.x), Div(v.y, m_LocalScale.y), Div(v.z, m_LocalScale.z));
 		}
 
-		public Vector3 TransformDirection(Vector3 d)
-		{
-			return rotation * d;
-		}
-
-		public Vector3 InverseTransformDirection(Vector3 d)
-		{
-			return Quaternion.Inverse(rotation) * d;
-		}
-
 		public Vector3 TransformVector(Vector3 v)
 		{
 			return TransformPoint(v) - TransformPoint(Vector3.zero);
@@ -226,39 +194,7 @@ namespace UnityEngine
 
 		public void Translate(Vector3 translation)
 		{
-			Translate(translation, Space.Self);
-		}
-
-		public void Translate(Vector3 translation, Space relativeTo)
-		{
-			if (relativeTo == Space.World)
-			{
-				position = position + translation;
-			}
-			else
-			{
-				position = position + TransformDirection(translation);
-			}
-		}
-
-		public void Translate(float x, float y, float z)
-		{
-			Translate(new Vector3(x, y, z), Space.Self);
-		}
-
-		public void Translate(float x, float y, float z, Space relativeTo)
-		{
-			Translate(new Vector3(x, y, z), relativeTo);
-		}
-
-		public void Translate(Vector3 translation, Transform relativeTo)
-		{
-			position = position + ((object)relativeTo == null ? translation : relativeTo.TransformDirection(translation));
-		}
-
-		public void Rotate(Vector3 eulers)
-		{
-			Rotate(eulers, Space.Self);
+			position = position + rotation * translation;
 		}
 
 		public void Rotate(Vector3 eulers, Space relativeTo)
@@ -277,11 +213,6 @@ namespace UnityEngine
 		public void Rotate(float x, float y, float z)
 		{
 			Rotate(new Vector3(x, y, z), Space.Self);
-		}
-
-		public void Rotate(float x, float y, float z, Space relativeTo)
-		{
-			Rotate(new Vector3(x, y, z), relativeTo);
 		}
 
 		public void Rotate(Vector3 axis, float angle)
@@ -319,11 +250,6 @@ namespace UnityEngine
 		public void LookAt(Transform target)
 		{
 			LookAt(target.position, Vector3.up);
-		}
-
-		public void LookAt(Transform target, Vector3 worldUp)
-		{
-			LookAt(target.position, worldUp);
 		}
 	}
 }

@@ -1,6 +1,4 @@
 // Stand-in for Unity's Vector2 (engine): a 2D vector with Unity's maths.
-using System;
-
 namespace UnityEngine
 {
 	public struct Vector2
@@ -15,37 +13,8 @@ namespace UnityEngine
 		}
 
 		public static Vector2 zero { get { return new Vector2(0f, 0f); } }
-		public static Vector2 one { get { return new Vector2(1f, 1f); } }
 
 		public float sqrMagnitude { get { return x * x + y * y; } }
-		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
-
-		public Vector2 normalized
-		{
-			get
-			{
-				float mag = magnitude;
-				if (mag > 1E-05f)
-					return this / mag;
-				return zero;
-			}
-		}
-
-		public static float Distance(Vector2 a, Vector2 b)
-		{
-			return (a - b).magnitude;
-		}
-
-		public static Vector2 Lerp(Vector2 a, Vector2 b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			return LerpUnclamped(a, b, t);
-		}
-
-		public static Vector2 LerpUnclamped(Vector2 a, Vector2 b, float t)
-		{
-			return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
-		}
 
 		public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
 		public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }

@@ -19,7 +19,6 @@ public class iTween : MonoBehaviour
 	public enum LoopType
 	{
 		none,
-		loop,
 		pingPong
 	}
 
@@ -141,7 +140,7 @@ public class iTween : MonoBehaviour
 			from = isLocal ? transform.localPosition : transform.position;
 			to = (Vector3)args["position"];
 		}
-		CallBack("onstart", args["onstartparams"]);
+		CallBack("onstart", null);
 	}
 
 	private void TweenComplete()
@@ -154,13 +153,10 @@ public class iTween : MonoBehaviour
 		}
 		else
 		{
-			if (loopType == LoopType.pingPong)
-			{
-				reverse = !reverse;
-			}
+			reverse = !reverse;
 			runningTime = 0f;
 		}
-		CallBack("oncomplete", args["oncompleteparams"]);
+		CallBack("oncomplete", null);
 	}
 
 	private void Dispose()
@@ -179,7 +175,7 @@ public class iTween : MonoBehaviour
 			percentage = 1f - percentage;
 		}
 		float e = Ease(easeType, percentage);
-		object updateValue = args["onupdateparams"];
+		object updateValue = null;
 		if (type == "value")
 		{
 			if (from is float)
