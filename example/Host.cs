@@ -124,11 +124,8 @@ public class Host
 		{
 			if (go.activeInHierarchy && (go.name == "btn" + x || go.name == "btn" + x.Replace("Garage", "")))
 			{
-				bool placeholder = go.isPlaceholder;
-				go.isPlaceholder = false;
-				UIButton button = go.GetComponent<UIButton>();
-				go.isPlaceholder = placeholder;
-				return button != null && !button.isEnabled;
+				UIButton[] buttons = Existing<UIButton>(go);
+				return buttons.Length > 0 && !buttons[0].isEnabled;
 			}
 		}
 		return false;
@@ -158,6 +155,18 @@ public class Host
 	}
 
 	/// <summary>
+	/// The components of that type the object has: asking a placeholder would make one.
+	/// </summary>
+	static T[] Existing<T>(GameObject go) where T : Component
+	{
+		bool placeholder = go.isPlaceholder;
+		go.isPlaceholder = false;
+		T[] components = go.GetComponents<T>();
+		go.isPlaceholder = placeholder;
+		return components;
+	}
+
+	/// <summary>
 	/// What the screen shows: every label on an active object, as "name: text", and every bar
 	/// (slider), as "name: value" (0 to 1).
 	/// </summary>
@@ -169,17 +178,11 @@ public class Host
 			{
 				continue;
 			}
-			// Only the labels it has: asking a placeholder would make one.
-			bool placeholder = go.isPlaceholder;
-			go.isPlaceholder = false;
-			UILabel[] labels = go.GetComponents<UILabel>();
-			UISlider[] sliders = go.GetComponents<UISlider>();
-			go.isPlaceholder = placeholder;
-			foreach (UILabel label in labels)
+			foreach (UILabel label in Existing<UILabel>(go))
 			{
 				output.WriteLine(go.name + ": " + label.text);
 			}
-			foreach (UISlider slider in sliders)
+			foreach (UISlider slider in Existing<UISlider>(go))
 			{
 				output.WriteLine(go.name + ": " + slider.value.ToString("0.00", CultureInfo.InvariantCulture));
 			}

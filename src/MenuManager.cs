@@ -83,6 +83,7 @@ public class MenuManager : MonoBehaviour
 	private AudioManager audioManager;
 	private MenuGarageManager menuGarageManager;
 	private MenuControlsManager menuControlsManager;
+	private SwipeDetector swipeDetector;
 	private MenuSocialManager menuSocialManager;
 	private MissionGUIManager missionGUIManager;
 	private MenuDifficultyManager menuDifficultyManager;
@@ -130,6 +131,7 @@ public class MenuManager : MonoBehaviour
 		audioManager = GameObject.Find ("Audio Manager").GetComponent (typeof(AudioManager)) as AudioManager;
 		menuGarageManager = gameObject.GetComponent<MenuGarageManager>();
 		menuControlsManager = gameObject.GetComponent<MenuControlsManager>();
+		swipeDetector = gameObject.GetComponent<SwipeDetector>();
 		menuSocialManager = gameObject.GetComponent<MenuSocialManager>();
 		missionGUIManager = gameObject.GetComponent<MissionGUIManager>();
 		menuDifficultyManager = gameObject.GetComponent<MenuDifficultyManager>();
@@ -1221,7 +1223,6 @@ public class MenuManager : MonoBehaviour
 	// the camera to it; CalculateShaders allows Play once the camera has arrived.
 	private void UpdatePlaneSelection ()
 	{
-		SwipeDetector swipeDetector = gameObject.GetComponent<SwipeDetector>();
 		SwipeDetector.SwipeDirection swipe = swipeDetector.lastSwipe;
 		swipeDetector.lastSwipe = SwipeDetector.SwipeDirection.None;
 		int index = Globals.selectedPlane.index + (swipe == SwipeDetector.SwipeDirection.Left ? 1 : (swipe == SwipeDetector.SwipeDirection.Right ? -1 : 0));
