@@ -67,13 +67,13 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// "Menu Manager" with the menu's managers (they GetComponent each other), and the camera,
-	/// placed at the selected plane of the showroom (plane i stands at x = i * planeDistance).
+	/// "Menu Manager" with the menu's managers (they GetComponent each other), and the camera at
+	/// the first plane of the showroom (plane i stands at x = i * planeDistance).
 	/// </summary>
 	static void MenuScene()
 	{
 		Prefabs.Ensure();
-		MakeCamera(new Vector3(MenuGlobals.cameraXOffset + Globals.selectedPlane.index * MenuGlobals.planeDistance, 3f, -12f));
+		MakeCamera(new Vector3(MenuGlobals.cameraXOffset, 3f, -12f));
 
 		GameObject menuManager = new GameObject("Menu Manager");
 		// The objects a component finds in Awake must still be active: MenuRedPointManager finds
@@ -127,7 +127,7 @@ public static class Scenes
 
 	/// <summary>
 	/// "Game Manager" (terrains, HUD and menus, missions, bosses), "Landscape Manager" (the endless
-	/// terrain and what is put on it), "Input Manager", the camera and the selected plane.
+	/// terrain and what is put on it), "Input Manager" and the camera.
 	/// </summary>
 	static void GameScene()
 	{
@@ -181,9 +181,6 @@ public static class Scenes
 		GameObject inputManager = new GameObject("Input Manager");
 		inputManager.AddComponent<JoystickController>();
 		inputManager.AddComponent<InGameInputManager>();
-
-		GameObject planePrefab = Prefabs.planes[Globals.selectedPlane.index];
-		Object.Instantiate(planePrefab).name = planePrefab.name;
 
 		MissionOkStamps();
 	}

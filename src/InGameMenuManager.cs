@@ -243,6 +243,8 @@ public class InGameMenuManager : MonoBehaviour
 		this.messageBoxManager = base.GetComponent<MessageBoxManager>();
 		this.landscapeManager = GameObject.Find("Landscape Manager").GetComponent<LandscapeManager>();
 		this.airplanePrefs = GameObject.Find("Main Manager").GetComponent<AirplaneManager>().airplanePrefs;
+		// The selected plane flies: made here, before the Start messages that find it by its tag.
+		UnityEngine.Object.Instantiate<GameObject>(GameObject.Find("Main Manager").GetComponent<AirplaneManager>().airplaneList[Globals.selectedPlane.index]);
 		this.panelTransparency = GameObject.Find("panelTransparency");
 		this.transparentBackgroundScript = GameObject.Find("transparentBackground").GetComponent<UISprite>();
 		this.panelTransparency2 = GameObject.Find("panelTransparency2");

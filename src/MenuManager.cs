@@ -202,6 +202,7 @@ public class MenuManager : MonoBehaviour
 	{
 		// This runs before the menu appears, so every plane already has the right shader and alpha
 		// on the first frame.
+		Camera.main.transform.position = CameraPositionAt (Globals.selectedPlane.index);
 		CalculateShaders ();
 		ActivateMainMenu (0);
 		MenuGlobals.activeGaragePanel = GaragePanel.None;
@@ -1226,14 +1227,21 @@ public class MenuManager : MonoBehaviour
 		SwipeDetector.SwipeDirection swipe = swipeDetector.lastSwipe;
 		swipeDetector.lastSwipe = SwipeDetector.SwipeDirection.None;
 		int index = Globals.selectedPlane.index + (swipe == SwipeDetector.SwipeDirection.Left ? 1 : (swipe == SwipeDetector.SwipeDirection.Right ? -1 : 0));
-		if(index == Globals.selectedPlane.index || index < 0 || index >= MenuGlobals.planeCount ||
+		if(index == Globals.selectedPlane.index || index < 0 || index >= MenuGlobals.planeCount || messageBoxManager.IsActive() ||
 			MenuGlobals.menuState != MenuState.GarageMenu || MenuGlobals.activeGaragePanel != GaragePanel.Plane){
 			return;
 		}
 		Globals.selectedPlane.index = index;
+		iTween.MoveTo(Camera.main.gameObject, iTween.Hash("position", CameraPositionAt(index), "time", 0.5f, "ignoretimescale", Time.timeScale <= 0.9f));
+	}
+	
+	// Where the camera stands in front of plane index of the showroom; the menu starts there at
+	// the selected plane.
+	private Vector3 CameraPositionAt (int index)
+	{
 		Vector3 cameraPos = Camera.main.transform.position;
 		cameraPos.x = MenuGlobals.cameraXOffset + index * MenuGlobals.planeDistance;
-		iTween.MoveTo(Camera.main.gameObject, iTween.Hash("position", cameraPos, "time", 0.5f, "ignoretimescale", Time.timeScale <= 0.9f));
+		return cameraPos;
 	}
 	
 	private void MoveAirplanesIn ()
