@@ -5,7 +5,8 @@ using UnityEngine;
 /// missions count this run only; permanent ones add the run to the count they had when the run
 /// started (tmpVal). Distances are in miles (GameStats.flyDistance). A mission that reaches its
 /// target is marked completed and announced by the EventDisplayer on the same object;
-/// InGameMenuManager shows and saves it at the end of the run.
+/// InGameMenuManager shows and saves it at the end of the run. Only the run of the first frame is
+/// counted. The first run flown while the daily mission is active completes it.
 /// </summary>
 public class InGameMissionController : MonoBehaviour
 {
@@ -16,6 +17,7 @@ public class InGameMissionController : MonoBehaviour
 	private LandscapeManager landscapeManager;
 	private PlaneMover planeMover;
 	private EventDisplayer eventDisplayer;
+	private GameStats runStats;
 
 	private bool wasAlive = true;
 	private float lastFlyDistance;
@@ -35,6 +37,14 @@ public class InGameMissionController : MonoBehaviour
 		planeMover = GameObject.FindGameObjectWithTag("Plane" + Globals.selectedPlane.index).GetComponent<PlaneMover>();
 		eventDisplayer = GetComponent<EventDisplayer>();
 
+		// The banner pays the day's reward when it shows.
+		if (missionManager.dailyMission.isActive)
+		{
+			missionManager.HandleDailyMissionCompleted();
+			SaveManager.SaveActiveMissions();
+			eventDisplayer.DisplayEvent(LanguageHelper.GetDailyMissionText(missionManager.dailyMission.currentDay), EventDisplayType.DailyEvent);
+		}
+
 		foreach (int missionID in missionManager.activeMissionList)
 		{
 			Mission mission = missionManager.missionList[missionID];
@@ -47,6 +57,16 @@ public class InGameMissionController : MonoBehaviour
 
 	void Update()
 	{
+		// The run is the one of the first frame, once PlaneMover has started it. Going home resets
+		// the run before the menu loads: that is no longer this run.
+		if (runStats == null)
+		{
+			runStats = Globals.gameStats;
+		}
+		if (Globals.gameStats != runStats)
+		{
+			return;
+		}
 		bool isAlive = Globals.selectedPlane.isAlive;
 		if (wasAlive && !isAlive)
 		{

@@ -87,6 +87,7 @@ public static class LanguageHelper
 	public static string GetRankAwardText1(int rank) { return string.Format("You reached rank {0}!", rank); }
 	public static string GetRankAwardText2(int scoreMultiplier) { return string.Format("Your score multiplier is now {0}X", scoreMultiplier); }
 	public static string GetRankText(int rank) { return string.Format("Rank {0}", rank); }
+	public static string GetDailyMissionText(int day) { return string.Format("Daily mission, day {0}", day); }
 
 	public static string GetMissionText(MissionType type, int count)
 	{

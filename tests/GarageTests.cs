@@ -47,6 +47,8 @@ public class GarageTests
 		Assert.Equal("Not enough coins. Get 20,000 coins?", game.Label("lblMessageBoxMessage"));
 		Assert.Equal("70", game.Label("lblPlaneFuelValue"));
 
+		// The day's daily mission is done: its reward would change the coins.
+		GameObject.Find("Main Manager").GetComponent<MissionManager>().dailyMission.isActive = false;
 		game.Run("click OnMessageBoxCloseClicked", "wait 1", "click OnGaragePlayClicked", "wait 2", "click OnEasyClicked", "wait 2", "click OnInitialControls3Clicked", "wait 3");
 		Assert.NotNull(GameObject.FindGameObjectWithTag("Plane1").GetComponent<PlaneMover>());
 		Assert.Null(GameObject.FindGameObjectWithTag("Plane0"));

@@ -5,8 +5,8 @@ using Xunit;
 public class InGameMenuTests
 {
 	/// <summary>
-	/// From the menu into a run on Easy, with the given coins and gems and every tutorial already
-	/// seen; returns once the boost buttons take clicks.
+	/// From the menu into a run on Easy, with the given coins and gems, every tutorial already
+	/// seen and the day's daily mission done; returns once the boost buttons take clicks.
 	/// </summary>
 	static GameSession StartRun(int coins, int gems)
 	{
@@ -23,6 +23,7 @@ public class InGameMenuTests
 			field.SetValue(Globals.tutorialManager, true);
 		}
 		Globals.playerActions.everShownInitialControls = true;
+		GameObject.Find("Main Manager").GetComponent<MissionManager>().dailyMission.isActive = false;
 		Globals.playerStats.totalCoins = coins;
 		Globals.playerStats.totalGems = gems;
 		game.Run("click OnMainGarageClicked", "wait 2", "click OnGaragePlayClicked", "wait 2", "click OnEasyClicked", "wait 2");

@@ -22,6 +22,8 @@ public class MissionTests
 		}
 	}
 
+	static readonly string[] PlayEasy = { "click OnMainGarageClicked", "wait 2", "click OnGaragePlayClicked", "wait 2", "click OnEasyClicked", "wait 2", "click OnInitialControls3Clicked" };
+
 	static MissionManager Missions()
 	{
 		return GameObject.Find("Main Manager").GetComponent<MissionManager>();
@@ -94,25 +96,61 @@ public class MissionTests
 		Assert.Equal(completed == 1 ? new[] { 4, 2, 3 } : new[] { 4, 5, 3 }, missions.activeMissionList.ToArray());
 	}
 
-	// When a day's deadline passes, a daily mission done in time moves the streak on a day (5 goes
-	// back to 1); one left undone starts it again at 1, as does a gap of more than a day.
+	// The first run while the daily mission is active completes it: its banner pays the day's
+	// reward, 500 coins a day on days 1 to 3, 5 gems a day after, and a start in the middle of that
+	// run knows it is done, so a second run pays nothing. When the day's deadline passes, a daily mission done in
+	// time moves the streak on a day (5 goes back to 1); one left undone starts it again at 1, as
+	// does a gap of more than a day.
 	[Theory]
-	[InlineData(1, 3, false, 4)]
-	[InlineData(1, 5, false, 1)]
-	[InlineData(1, 3, true, 1)]
-	[InlineData(49, 2, false, 1)]
-	public void DailyMissionStreak(int hoursAgo, int day, bool active, int dayAfter)
+	[InlineData(1, 3, true, 1500, 0, 4)]
+	[InlineData(1, 5, true, 0, 10, 1)]
+	[InlineData(1, 3, false, 0, 0, 1)]
+	[InlineData(49, 2, true, 1000, 0, 1)]
+	public void DailyMissionStreak(int hoursAgo, int day, bool flown, int coins, int gems, int dayAfter)
 	{
 		GameSession game = new GameSession();
-		game.Run("wait 1");
+		game.Run("wait 5");
+		Missions().dailyMission.currentDay = day;
+		if (flown)
+		{
+			game.Run(PlayEasy);
+			game.Run("wait 1");
+			Assert.Equal("Daily mission, day " + day, game.Label("lblEventDisplayer"));
+			Assert.Equal(coins, Globals.playerStats.totalCoins);
+			Assert.Equal(gems, Globals.playerStats.totalGems);
+
+			// Started again in the middle of that run.
+			game = new GameSession(game.prefsPath);
+			game.Run("wait 5");
+			Assert.False(Missions().dailyMission.isActive);
+			game.Run(PlayEasy);
+			game.Run("wait 1");
+			Assert.Null(game.Label("lblEventDisplayer"));
+			Assert.Equal(coins, Globals.playerStats.totalCoins);
+		}
 		DailyMission daily = Missions().dailyMission;
-		daily.currentDay = day;
-		daily.isActive = active;
 		daily.timeForNextMission = DateTime.Now.AddHours(-hoursAgo);
 		game.Run("wait 1");
 		Assert.Equal(dayAfter, daily.currentDay);
 		Assert.True(daily.isActive);
 		Assert.True(daily.timeForNextMission > DateTime.Now);
+	}
+
+	// Going home from a run's results keeps the progress the run made on a running total.
+	[Fact]
+	public void ARunsProgressSurvivesGoingHome()
+	{
+		GameSession game = new GameSession();
+		game.Run("wait 5");
+		Missions().missionList[1].currentCount = 20;
+		game.Run(PlayEasy);
+		Fly(game, 30, false, () => !Globals.selectedPlane.isAlive);
+		game.Run("wait 8", "click OnPopupMenuHomeClicked", "wait 5");
+		Assert.Equal("menuScene", Engine.CurrentScene);
+		Assert.Equal(21, Missions().missionList[1].currentCount);
+
+		new GameSession(game.prefsPath).Run("wait 5");
+		Assert.Equal(21, Missions().missionList[1].currentCount);
 	}
 
 	// A plane that does not turn flies into the first turn's wall at about 1.6 miles: that is
