@@ -108,7 +108,7 @@ public static class Prefabs
 			int step = 10 * upgradeCounts[i];
 			prefs.planeName = "Plane " + (i + 1);
 			prefs.isLocked = i != 0;
-			prefs.isIAP = i == 6 || i == 11 || i == 14;
+			prefs.isIAP = i == MenuGlobals.iap_Plane1_Index || i == MenuGlobals.iap_Plane2_Index || i == MenuGlobals.iap_Plane3_Index;
 			prefs.startHitPoint = 100 + 20 * i;
 			prefs.maxHitPoint = prefs.startHitPoint + step;
 			prefs.startArmor = 20 + 20 * i;

@@ -12,8 +12,6 @@ public static class Program
 		PlayerPrefs.FilePath = Environment.GetEnvironmentVariable("PLANEGAME_PREFS") ?? "planegame.prefs";
 		Screen.width = 1280;
 		Screen.height = 720;
-		// Reachable, so the social and video buttons run.
-		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		Host.Boot();
 
 		TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;

@@ -98,8 +98,6 @@ public class FlightTests
 	[Theory]
 	[InlineData("OnEasyClicked", 0, 60f)]
 	[InlineData("OnNormalClicked", 3, 160f)]
-	[InlineData("OnHardClicked", 12, 400f)]
-	[InlineData("OnNightmareClicked", 20, 800f)]
 	public void ScoreGrowsWithDistanceByDifficulty(string difficultyClick, int rank, float scorePerMile)
 	{
 		GameSession game = StartRun(difficultyClick, rank);

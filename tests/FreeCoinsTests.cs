@@ -145,17 +145,15 @@ public class FreeCoinsTests
 	}
 
 	[Fact]
-	public void GooglePlayPopupButtonsCloseItAndSignInFails()
+	public void MainMenuSignInFailsAndIsNotTriedAtTheNextStart()
 	{
 		GameSession game = new GameSession();
-		game.Run("wait 5");
-		foreach (string click in new[] { "OnGooglePlayPopupLaterClicked", "OnGooglePlayPopupSignInClicked" })
-		{
-			Globals.playerActions.tryToConnectGPGSAtStart = true;
-			MenuGlobals.isPanelGooglePlayPopupActive = true;
-			game.Run("click " + click, "wait 1");
-			Assert.False(MenuGlobals.isPanelGooglePlayPopupActive);
-			Assert.Equal(click == "OnGooglePlayPopupLaterClicked", Globals.playerActions.tryToConnectGPGSAtStart);
-		}
+		game.Run("wait 5", "click OnMainGPSignInClicked");
+		Assert.True(Globals.playerActions.tryToConnectGPGSAtStart);
+		game.Run("wait 1");
+
+		// One frame: the next start has loaded the flag and not yet tried to sign in.
+		new GameSession(game.prefsPath).Run("wait 0.017");
+		Assert.False(Globals.playerActions.tryToConnectGPGSAtStart);
 	}
 }

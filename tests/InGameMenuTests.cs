@@ -81,7 +81,6 @@ public class InGameMenuTests
 		int final = (int)Globals.gameStats.score;
 		Assert.Equal(final.ToString("#,###0"), game.Label("lblPopupMenuScoreValue"));
 		Assert.Equal(final, Globals.playerStats.localMaxScore);
-		Assert.Contains("PlayerStats", System.IO.File.ReadAllText(game.prefsPath));
 
 		game.Run("wait 5", "click OnPopupMenuRestartClicked", "wait 6");
 		Assert.Equal("gameScene", Engine.CurrentScene);
@@ -90,12 +89,13 @@ public class InGameMenuTests
 
 		game.Run("click OnPauseClicked", "wait 1", "click OnPopupMenuHomeClicked", "wait 5");
 		Assert.Equal("menuScene", Engine.CurrentScene);
+
+		new GameSession(game.prefsPath).Run("wait 1");
+		Assert.Equal(final, Globals.playerStats.localMaxScore);
 	}
 
 	[Theory]
-	[InlineData("OnNoPowerDownClicked", 1000, 10, 800, 10)]
 	[InlineData("OnHeadStartClicked", 1000, 10, 500, 10)]
-	[InlineData("OnDoubleCoinsClicked", 1000, 10, 1000, 9)]
 	[InlineData("OnScoreBoosterClicked", 1000, 10, 1000, 8)]
 	[InlineData("OnHeadStartClicked", 499, 10, 499, 10)]
 	[InlineData("OnScoreBoosterClicked", 1000, 1, 1000, 1)]

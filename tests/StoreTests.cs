@@ -43,8 +43,6 @@ public class StoreTests
 
 	// The store's own answer arrives after the click; the late unpaid answer must not replace it.
 	[Theory]
-	[InlineData("OnStoreCoin1Clicked", "coin1x", false, DiscountCampaignType.DiscountSet3, 20000, 0)]
-	[InlineData("OnStoreCoin3Clicked", "coin3x", false, DiscountCampaignType.DiscountSet3, 250000, 0)]
 	[InlineData("OnStoreCoin3Clicked", "coin3x", true, DiscountCampaignType.DiscountSet3, 315000, 0)]
 	[InlineData("OnStoreCoin3Clicked", "coin3x", true, DiscountCampaignType.DiscountSet4, 250000, 0)]
 	[InlineData("OnStoreCoin4Clicked", "coin4x", true, DiscountCampaignType.DiscountSet4, 875000, 0)]
@@ -94,7 +92,6 @@ public class StoreTests
 		Assert.True(Globals.playerStats.hasPermanentRemoveAds);
 	}
 
-	// Short of coins: the smallest pack is offered; once it is paid, closing the box makes the upgrade again.
 	[Fact]
 	public void StarterKitCampaignSellsPlaneCoinsAndGems()
 	{

@@ -49,11 +49,6 @@ namespace UnityEngine
 			return m_GameObject.GetComponents<T>();
 		}
 
-		public T GetComponentInChildren<T>()
-		{
-			return m_GameObject.GetComponentInChildren<T>();
-		}
-
 		public T[] GetComponentsInChildren<T>()
 		{
 			return m_GameObject.GetComponentsInChildren<T>();

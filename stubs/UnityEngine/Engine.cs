@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's player loop (engine): the host API (scenes, frames, reset) and the internal message, coroutine, Invoke, destroy and trigger machinery.
+// Stand-in for the Unity engine's player loop (engine): the host API (scenes, frames, reset) and the internal message, coroutine, destroy and trigger machinery.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -16,7 +16,6 @@ namespace UnityEngine
 		static readonly List<MonoBehaviour> snapshot = new List<MonoBehaviour>();
 		static readonly List<Collider> colliders = new List<Collider>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
-		static readonly List<Invocation> invokes = new List<Invocation>();
 		static readonly List<PendingDestroy> pendingDestroys = new List<PendingDestroy>();
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		static readonly List<GameObject> activationQueue = new List<GameObject>();
@@ -27,9 +26,6 @@ namespace UnityEngine
 		static string pendingScene;
 		static bool anyDestroyed;
 		internal static bool inFixedUpdate;
-
-		// Exceptions thrown by game code during messages (Unity logs them and goes on).
-		public static readonly List<Exception> Exceptions = new List<Exception>();
 
 		public static string CurrentScene { get; private set; }
 
@@ -84,7 +80,6 @@ namespace UnityEngine
 			behaviours.Clear();
 			colliders.Clear();
 			coroutines.Clear();
-			invokes.Clear();
 			pendingDestroys.Clear();
 			scenes.Clear();
 			activationQueue.Clear();
@@ -95,7 +90,6 @@ namespace UnityEngine
 			inFixedUpdate = false;
 			CurrentScene = null;
 			QuitRequested = false;
-			Exceptions.Clear();
 			loggedExceptions.Clear();
 			Time.Reset();
 			Random.InitState(0);
@@ -167,7 +161,6 @@ namespace UnityEngine
 			}
 
 			ResumeCoroutines();
-			RunInvokes();
 
 			TakeSnapshot();
 			foreach (MonoBehaviour b in snapshot)
@@ -265,7 +258,6 @@ namespace UnityEngine
 		// Unity logs an exception thrown by a script and goes on; here each distinct one is printed once.
 		internal static void LogException(Exception e)
 		{
-			Exceptions.Add(e);
 			string where = "";
 			int shown = 0;
 			foreach (string line in (e.StackTrace ?? "").Split('\n'))
@@ -288,7 +280,7 @@ namespace UnityEngine
 			return m.GetParameters().Length == 0 ? null : new object[] { value };
 		}
 
-		// Calls a method by name on one script (Invoke, StartCoroutine(string)).
+		// Calls a method by name on one script (StartCoroutine(string)).
 		internal static object CallByName(MonoBehaviour mb, string methodName, object value, bool forCoroutine)
 		{
 			MethodInfo m = mb.messages.Pick(methodName, value);
@@ -707,7 +699,6 @@ namespace UnityEngine
 				colliders.RemoveAll(c => c.destroyed);
 			}
 			coroutines.RemoveAll(c => c.done);
-			invokes.RemoveAll(i => i.cancelled);
 		}
 
 		// ---- scenes ----
@@ -1117,53 +1108,6 @@ namespace UnityEngine
 				{
 					Step(co);
 				}
-			}
-		}
-
-		// ---- Invoke ----
-
-		sealed class Invocation
-		{
-			public MonoBehaviour owner;
-			public string methodName;
-			public double time;
-			public float rate;
-			public bool cancelled;
-		}
-
-		internal static void AddInvoke(MonoBehaviour owner, string methodName, float time, float rate)
-		{
-			invokes.Add(new Invocation { owner = owner, methodName = methodName, time = Time.timeD + time, rate = rate });
-		}
-
-		static void RunInvokes()
-		{
-			int count = invokes.Count;
-			for (int i = 0; i < count; i++)
-			{
-				Invocation inv = invokes[i];
-				if (inv.cancelled)
-				{
-					continue;
-				}
-				if (inv.owner.destroyed)
-				{
-					inv.cancelled = true;
-					continue;
-				}
-				if (Time.timeD + 1e-6 < inv.time)
-				{
-					continue;
-				}
-				if (inv.rate > 0f)
-				{
-					inv.time += inv.rate;
-				}
-				else
-				{
-					inv.cancelled = true;
-				}
-				CallByName(inv.owner, inv.methodName, null, false);
 			}
 		}
 

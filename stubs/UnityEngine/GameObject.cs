@@ -176,35 +176,6 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		public T GetComponentInChildren<T>()
-		{
-			return GetComponentInChildren<T>(false);
-		}
-
-		public T GetComponentInChildren<T>(bool includeInactive)
-		{
-			if (!includeInactive && !activeInHierarchy)
-			{
-				return default(T);
-			}
-			foreach (Component c in components)
-			{
-				if (c is T t)
-				{
-					return t;
-				}
-			}
-			foreach (Transform child in m_Transform.children)
-			{
-				T found = child.m_GameObject.GetComponentInChildren<T>(includeInactive);
-				if (found != null)
-				{
-					return found;
-				}
-			}
-			return default(T);
-		}
-
 		public T[] GetComponentsInChildren<T>()
 		{
 			return GetComponentsInChildren<T>(false);

@@ -1,4 +1,4 @@
-// Stand-in for Unity's MonoBehaviour (engine): script base; coroutines, Invoke. Messages are found by name (Engine).
+// Stand-in for Unity's MonoBehaviour (engine): script base; coroutines. Messages are found by name (Engine).
 using System.Collections;
 
 namespace UnityEngine
@@ -33,16 +33,6 @@ namespace UnityEngine
 				return null;
 			}
 			return Engine.StartCoroutine(this, routine);
-		}
-
-		public void Invoke(string methodName, float time)
-		{
-			Engine.AddInvoke(this, methodName, time, -1f);
-		}
-
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
-		{
-			Engine.AddInvoke(this, methodName, time, repeatRate);
 		}
 	}
 }

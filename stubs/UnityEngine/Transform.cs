@@ -192,11 +192,6 @@ namespace UnityEngine
 
 		// ---- moving ----
 
-		public void Translate(Vector3 translation)
-		{
-			position = position + rotation * translation;
-		}
-
 		public void Rotate(Vector3 eulers, Space relativeTo)
 		{
 			Quaternion q = Quaternion.Euler(eulers);

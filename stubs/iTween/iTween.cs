@@ -23,7 +23,7 @@ public class iTween : MonoBehaviour
 	}
 
 	public string type;
-	public bool isRunning;
+	private bool isRunning;
 
 	private Hashtable args;
 	private float time;
