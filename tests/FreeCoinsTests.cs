@@ -97,7 +97,8 @@ public class FreeCoinsTests
 		Assert.False(Globals.playerActions.tryToConnectGPGSAtStart);
 		Assert.False(MenuGlobals.isPanelRateUsPopupActive);
 
-		new GameSession(game.prefsPath).Run("wait 1");
+		// One frame: the next start has loaded the flag and not yet tried to sign in.
+		new GameSession(game.prefsPath).Run("wait 0.017");
 		Assert.False(Globals.playerActions.tryToConnectGPGSAtStart);
 	}
 
@@ -142,18 +143,5 @@ public class FreeCoinsTests
 		Assert.Equal(rated, Globals.playerActions.everRatedUs);
 		Assert.Equal(never, Globals.playerActions.rateUsPopupDontShowClicked);
 		Assert.Equal(30, Globals.playerActions.lastPlayCountWhenRateUsPopup);
-	}
-
-	[Fact]
-	public void MainMenuSignInFailsAndIsNotTriedAtTheNextStart()
-	{
-		GameSession game = new GameSession();
-		game.Run("wait 5", "click OnMainGPSignInClicked");
-		Assert.True(Globals.playerActions.tryToConnectGPGSAtStart);
-		game.Run("wait 1");
-
-		// One frame: the next start has loaded the flag and not yet tried to sign in.
-		new GameSession(game.prefsPath).Run("wait 0.017");
-		Assert.False(Globals.playerActions.tryToConnectGPGSAtStart);
 	}
 }

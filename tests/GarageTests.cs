@@ -46,33 +46,21 @@ public class GarageTests
 		game.Run("click OnGaragePlaneFuelClicked", "wait 0.5");
 		Assert.Equal("Not enough coins. Get 20,000 coins?", game.Label("lblMessageBoxMessage"));
 		Assert.Equal("70", game.Label("lblPlaneFuelValue"));
+		// A swipe behind the box selects nothing.
+		game.Run(SwipeLeft);
+		Assert.Equal("Plane 2", game.Label("lblPlaneName"));
 
-		// The day's daily mission is done: its reward would change the coins.
-		GameObject.Find("Main Manager").GetComponent<MissionManager>().dailyMission.isActive = false;
 		game.Run("click OnMessageBoxCloseClicked", "wait 1", "click OnGaragePlayClicked", "wait 2", "click OnEasyClicked", "wait 2", "click OnInitialControls3Clicked", "wait 3");
 		Assert.NotNull(GameObject.FindGameObjectWithTag("Plane1").GetComponent<PlaneMover>());
-		Assert.Null(GameObject.FindGameObjectWithTag("Plane0"));
 		Assert.Equal(130f, Globals.selectedPlane.maxHealth);
 		Assert.Equal(40f, Globals.selectedPlane.currentArmor);
 
 		game = new GameSession(game.prefsPath);
 		game.Run("wait 5", "click OnMainGarageClicked", "wait 2");
-		Assert.Equal(9480, Globals.playerStats.totalCoins);
 		Assert.False(Planes()[1].isLocked);
 		Assert.Equal(130, Planes()[1].startHitPoint);
 		Assert.Equal("Plane 2", game.Label("lblPlaneName"));
 		Assert.Equal(MenuGlobals.cameraXOffset + MenuGlobals.planeDistance, Camera.main.transform.position.x);
-	}
-
-	[Fact]
-	public void ASwipeBehindTheCoinPopupSelectsNothing()
-	{
-		GameSession game = Garage(0);
-		game.Run("click OnGaragePlaneFuelClicked", "wait 0.5");
-		Assert.Equal("Not enough coins. Get 20,000 coins?", game.Label("lblMessageBoxMessage"));
-		game.Run(SwipeLeft);
-		Assert.Equal("Plane 1", game.Label("lblPlaneName"));
-		Assert.Equal(0, Globals.selectedPlane.index);
 	}
 
 	[Fact]

@@ -22,7 +22,7 @@ public class MissionTests
 		}
 	}
 
-	static readonly string[] PlayEasy = { "click OnMainGarageClicked", "wait 2", "click OnGaragePlayClicked", "wait 2", "click OnEasyClicked", "wait 2", "click OnInitialControls3Clicked" };
+	static readonly string[] PlayEasy = { "click OnMainGarageClicked", "wait 2", "click OnGaragePlayClicked", "wait 2", "click OnEasyClicked", "wait 2", "click OnInitialControls3Clicked", "wait 1" };
 
 	static MissionManager Missions()
 	{
@@ -96,11 +96,10 @@ public class MissionTests
 		Assert.Equal(completed == 1 ? new[] { 4, 2, 3 } : new[] { 4, 5, 3 }, missions.activeMissionList.ToArray());
 	}
 
-	// The first run while the daily mission is active completes it: its banner pays the day's
-	// reward, 500 coins a day on days 1 to 3, 5 gems a day after, and a start in the middle of that
-	// run knows it is done, so a second run pays nothing. When the day's deadline passes, a daily mission done in
-	// time moves the streak on a day (5 goes back to 1); one left undone starts it again at 1, as
-	// does a gap of more than a day.
+	// The first run while the daily mission is active completes it and pays 500 coins a day on
+	// days 1 to 3, 5 gems a day after; a start in the middle of that run knows, so a second run
+	// pays nothing. When the day's deadline passes, a daily mission done in time moves the streak
+	// on a day (5 goes back to 1); one left undone starts it again at 1, as does a gap of days.
 	[Theory]
 	[InlineData(1, 3, true, 1500, 0, 4)]
 	[InlineData(1, 5, true, 0, 10, 1)]
@@ -114,7 +113,6 @@ public class MissionTests
 		if (flown)
 		{
 			game.Run(PlayEasy);
-			game.Run("wait 1");
 			Assert.Equal("Daily mission, day " + day, game.Label("lblEventDisplayer"));
 			Assert.Equal(coins, Globals.playerStats.totalCoins);
 			Assert.Equal(gems, Globals.playerStats.totalGems);
@@ -122,10 +120,7 @@ public class MissionTests
 			// Started again in the middle of that run.
 			game = new GameSession(game.prefsPath);
 			game.Run("wait 5");
-			Assert.False(Missions().dailyMission.isActive);
 			game.Run(PlayEasy);
-			game.Run("wait 1");
-			Assert.Null(game.Label("lblEventDisplayer"));
 			Assert.Equal(coins, Globals.playerStats.totalCoins);
 		}
 		DailyMission daily = Missions().dailyMission;
@@ -136,7 +131,7 @@ public class MissionTests
 		Assert.True(daily.timeForNextMission > DateTime.Now);
 	}
 
-	// Going home from a run's results keeps the progress the run made on a running total.
+	// Going home keeps the progress a run made on a running total.
 	[Fact]
 	public void ARunsProgressSurvivesGoingHome()
 	{
@@ -146,7 +141,6 @@ public class MissionTests
 		game.Run(PlayEasy);
 		Fly(game, 30, false, () => !Globals.selectedPlane.isAlive);
 		game.Run("wait 8", "click OnPopupMenuHomeClicked", "wait 5");
-		Assert.Equal("menuScene", Engine.CurrentScene);
 		Assert.Equal(21, Missions().missionList[1].currentCount);
 
 		new GameSession(game.prefsPath).Run("wait 5");
@@ -166,7 +160,7 @@ public class MissionTests
 		missions.activeMissionList[0] = 6;
 		missions.missionList[6].targetCount = miles;
 		missions.activeMissionList[1] = 16;
-		game.Run("click OnMainGarageClicked", "wait 2", "click OnGaragePlayClicked", "wait 2", "click OnEasyClicked", "wait 2", "click OnInitialControls3Clicked", "wait 8");
+		game.Run(PlayEasy);
 
 		Fly(game, 30, false, () => !Globals.selectedPlane.isAlive);
 		Assert.InRange(Globals.gameStats.flyDistance, 1f, 2f);

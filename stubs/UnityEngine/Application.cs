@@ -1,4 +1,4 @@
-// Stand-in for Unity's Application (engine): deferred LoadLevel, Quit flag for the host, OpenURL prints, reachability set by the host.
+// Stand-in for Unity's Application (engine): deferred LoadLevel, Quit flag for the host, OpenURL prints, reachable by default.
 using System;
 
 namespace UnityEngine
