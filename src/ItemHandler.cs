@@ -241,6 +241,11 @@ public class ItemHandler:MonoBehaviour
 							fuelBackList [currentFuelListIndex].Add (backDecorTrans);
 						}
 					}
+					// A can whose decor is missing or still in use gets an empty decor entry, so
+					// the two lists stay in step.
+					if (fuelBackList [currentFuelListIndex].Count < fuelList [currentFuelListIndex].Count) {
+						fuelBackList [currentFuelListIndex].Add (null);
+					}
 					// The decor index only moves forward when a can was placed, which keeps the
 					// decor list in step with the fuel list.
 					itemPoolManager.backYellowPoolIndex = (itemPoolManager.backYellowPoolIndex + 1) % itemPoolManager.backYellowPool.Count;
@@ -363,6 +368,9 @@ public class ItemHandler:MonoBehaviour
 					}
 					itemPoolManager.backYellowPoolIndex = (itemPoolManager.backYellowPoolIndex + 1) % itemPoolManager.backYellowPool.Count;
 				}
+				if (powerUpBackList [currentPowerUpListIndex].Count < powerUpList [currentPowerUpListIndex].Count) {
+					powerUpBackList [currentPowerUpListIndex].Add (null);
+				}
 			}
 		}
 	}
@@ -385,7 +393,7 @@ public class ItemHandler:MonoBehaviour
 		
 		// Fuel Back Decor
 		foreach (Transform backFuel in fuelBackList[nextFuelListIndex]) {
-			if (backFuel.position.y < 90000f) {
+			if (backFuel != null && backFuel.position.y < 90000f) {
 				backFuel.gameObject.SetActive (false);
 				backFuel.position = new Vector3 (0f, 100000f, 0f);
 				backFuel.rotation = Quaternion.identity;
@@ -435,7 +443,7 @@ public class ItemHandler:MonoBehaviour
 
 		// Power-up Back Decor
 		foreach (Transform backPowerUp in powerUpBackList[nextPowerUpListIndex]) {
-			if (backPowerUp.position.y < 90000f) {
+			if (backPowerUp != null && backPowerUp.position.y < 90000f) {
 				backPowerUp.gameObject.SetActive (false);
 				backPowerUp.position = new Vector3 (0f, 100000f, 0f);
 				backPowerUp.rotation = Quaternion.identity;
@@ -457,12 +465,14 @@ public class ItemHandler:MonoBehaviour
 			List<Transform> currentBackList = fuelBackList[i];
 			for (int j = 0; j < currentFuelList.Count; j++) {
 				Transform fuelTrans = (Transform)currentFuelList[j];
-				// This relies on every fuel entry having a decor at the same index. A missing
-				// decor makes the decor list shorter and breaks this lookup.
+				// Every fuel entry has a decor entry at the same index; it is null when the can
+				// was placed without one.
 				Transform backFuelTrans = (Transform)currentBackList[j];
 				Vector3 fuelPosition = fuelTrans.position;
 				if (fuelPosition.y < 90000f) {
-					backFuelTrans.Rotate (backRotateAxis, backRotateSpeed * Time.deltaTime);
+					if (backFuelTrans != null) {
+						backFuelTrans.Rotate (backRotateAxis, backRotateSpeed * Time.deltaTime);
+					}
 					Vector3 fuelToPlaneVector = position - fuelPosition;
 					float fuelToPlaneSqrDist = fuelToPlaneVector.sqrMagnitude;
 					float verticalDistance = Mathf.Abs (fuelPosition.y - position.y);
@@ -473,9 +483,11 @@ public class ItemHandler:MonoBehaviour
 						fuelTrans.gameObject.SetActive (false);
 						fuelTrans.position = new Vector3 (0f, 100000f, 0f);
 						fuelTrans.rotation = Quaternion.identity;
-						backFuelTrans.gameObject.SetActive (false);
-						backFuelTrans.position = new Vector3 (0f, 100000f, 0f);
-						backFuelTrans.rotation = Quaternion.identity;
+						if (backFuelTrans != null) {
+							backFuelTrans.gameObject.SetActive (false);
+							backFuelTrans.position = new Vector3 (0f, 100000f, 0f);
+							backFuelTrans.rotation = Quaternion.identity;
+						}
 						Globals.gameStats.pickedFuel++;
 						// Each can refuels 10 plus one per fuel upgrade, capped at maxFuel.
 						Globals.selectedPlane.currentFuel = Mathf.Min (Globals.selectedPlane.maxFuel, Globals.selectedPlane.currentFuel + 10f + Globals.playerStats.fuelUpgradeCount);
@@ -594,7 +606,9 @@ public class ItemHandler:MonoBehaviour
 				Transform backPowerUpTrans = (Transform)currentBackList[j];
 				Vector3 powerUpPosition = powerUpTrans.position;
 				if (powerUpPosition.y < 90000f) {
-					backPowerUpTrans.Rotate (backRotateAxis, backRotateSpeed * Time.deltaTime);
+					if (backPowerUpTrans != null) {
+						backPowerUpTrans.Rotate (backRotateAxis, backRotateSpeed * Time.deltaTime);
+					}
 					// LookAt overwrites any rotation, so the pickup always faces the camera.
 					powerUpTrans.LookAt (camTrans.position);
 					float verticalDistance = Mathf.Abs (powerUpPosition.y - position.y);
@@ -606,9 +620,11 @@ public class ItemHandler:MonoBehaviour
 							powerUpTrans.gameObject.SetActive (false);
 							powerUpTrans.position = new Vector3 (0f, 100000f, 0f);
 							powerUpTrans.rotation = Quaternion.identity;
-							backPowerUpTrans.gameObject.SetActive (false);
-							backPowerUpTrans.position = new Vector3 (0f, 100000f, 0f);
-							backPowerUpTrans.rotation = Quaternion.identity;
+							if (backPowerUpTrans != null) {
+								backPowerUpTrans.gameObject.SetActive (false);
+								backPowerUpTrans.position = new Vector3 (0f, 100000f, 0f);
+								backPowerUpTrans.rotation = Quaternion.identity;
+							}
 							switch (powerUpTrans.gameObject.tag) {
 							case "PowerUpMagnet":
 								Globals.selectedPlane.shieldMode = ShieldMode.Magnet;

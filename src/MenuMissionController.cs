@@ -75,12 +75,10 @@ public class MenuMissionController : MonoBehaviour {
 				// Counts above the target are clamped so progress never reads past it, and
 				// isCompleted keeps this branch from firing twice.
 				if (mission.currentCount >= mission.targetCount) {
-					// The save runs before the count is clamped and the flag set, so it stores the
-					// mission as it was before completing.
-					SaveManager.SaveActiveMissions();
 					mission.currentCount = mission.targetCount;
 					mission.isCompleted = true;
 					eventDisplayer.DisplayEvent(LanguageHelper.GetMissionText(mission.missionType, mission.targetCount), EventDisplayType.MissionEvent);
+					SaveManager.SaveActiveMissions();
 				}
 			}
 		}

@@ -159,6 +159,7 @@ public class MessageBoxManager : MonoBehaviour
 		// A box that cannot be closed hides OK too, leaving no button to dismiss it.
 		if (canBeClosed) {
 			btnMessageBoxClose.SetActive(hasCloseButton);
+			btnMessageBoxOK.SetActive(true);
 		} else {
 			btnMessageBoxClose.SetActive(false);
 			btnMessageBoxOK.SetActive(false);

@@ -83,8 +83,6 @@ public class PopupIAPManager : MonoBehaviour
 		callbackMethodName = methodName;
 		
 		messageBoxManager.MoveIn(MessageBoxType.PopupIAPRequest, message, LanguageHelper.GetMessageBoxBuyText() + " (" + price + ")", true, true, false);
-		// An earlier box that could not be closed may have hidden OK.
-		messageBoxManager.SetOKButtonActive(true);
 	}
 	
 	/// <summary>

@@ -45,6 +45,11 @@ public class ItemTests
 	public void FlyingThroughItemsCollectsCoinsGemsFuelAndAPowerDownThatWearsOff()
 	{
 		GameSession game = StartRun();
+		// Half the yellow decors still stand by earlier items: some cans and power-ups get none.
+		foreach (GameObject decor in Items().backYellowPool.Skip(4))
+		{
+			decor.transform.position = new Vector3(0f, -100f, 0f);
+		}
 		UISlider fuelBar = GameObject.Find("progFuel").GetComponent<UISlider>();
 		float lastFuel = 1f, refill = 0f, shieldOn = -1f, shieldOff = -1f;
 		game.Run("touch 1000 360", "wait 0.05");

@@ -147,6 +147,22 @@ public class MissionTests
 		Assert.Equal(21, Missions().missionList[1].currentCount);
 	}
 
+	[Fact]
+	public void BuyingAPlaneCompletesItsMissionAndSavesItDone()
+	{
+		GameSession game = new GameSession();
+		game.Run("wait 5");
+		int buyAPlane = Missions().missionList.FindIndex(m => m.missionType == MissionType.BuyAPlane);
+		Missions().activeMissionList[0] = buyAPlane;
+		Globals.playerStats.totalCoins = 10000;
+		game.Run("click OnMainGarageClicked", "wait 2", "touch 900 360", "wait 0.1", "touch 300 360", "wait 0.1", "release", "wait 1", "click OnGaragePlaneBuyClicked", "wait 0.5");
+		Assert.Equal("Buy a plane", game.Label("lblEventDisplayer"));
+
+		// The next start, in its first frame, before the menu counts the planes again.
+		new GameSession(game.prefsPath).Run("wait 0.017");
+		Assert.True(Missions().missionList[buyAPlane].isCompleted);
+	}
+
 	// A plane that does not turn flies into the first turn's wall at about 1.6 miles: that is
 	// "fail to turn and crash", and "crash between X and X + 1 miles" only for X = 1.
 	[Theory]

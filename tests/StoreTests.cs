@@ -88,6 +88,11 @@ public class StoreTests
 		game.Run("wait 1");
 		Assert.False(MessageBox().IsActive());
 
+		// A restore that comes in while a purchase waits opens its box with OK.
+		game.Run("click OnStoreDoubleCoinsClicked");
+		TPIAPManager.TestRestoreSucceeds("doublecoins");
+		Assert.True(Engine.AllObjects.First(go => go.name == "btnMessageBoxOK").activeSelf);
+
 		new GameSession(game.prefsPath).Run("wait 1");
 		Assert.True(Globals.playerStats.hasPermanentRemoveAds);
 	}
