@@ -246,8 +246,7 @@ public class ItemHandler:MonoBehaviour
 					if (fuelBackList [currentFuelListIndex].Count < fuelList [currentFuelListIndex].Count) {
 						fuelBackList [currentFuelListIndex].Add (null);
 					}
-					// The decor index only moves forward when a can was placed, which keeps the
-					// decor list in step with the fuel list.
+					// The decor index only moves forward when a can was placed.
 					itemPoolManager.backYellowPoolIndex = (itemPoolManager.backYellowPoolIndex + 1) % itemPoolManager.backYellowPool.Count;
 				}
 			}

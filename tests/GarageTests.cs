@@ -4,7 +4,7 @@ using Xunit;
 
 public class GarageTests
 {
-	static readonly string[] SwipeLeft = { "touch 900 360", "wait 0.1", "touch 300 360", "wait 0.1", "release", "wait 1" };
+	internal static readonly string[] SwipeLeft = { "touch 900 360", "wait 0.1", "touch 300 360", "wait 0.1", "release", "wait 1" };
 
 	static List<AirplanePrefs> Planes()
 	{

@@ -155,7 +155,9 @@ public class MissionTests
 		int buyAPlane = Missions().missionList.FindIndex(m => m.missionType == MissionType.BuyAPlane);
 		Missions().activeMissionList[0] = buyAPlane;
 		Globals.playerStats.totalCoins = 10000;
-		game.Run("click OnMainGarageClicked", "wait 2", "touch 900 360", "wait 0.1", "touch 300 360", "wait 0.1", "release", "wait 1", "click OnGaragePlaneBuyClicked", "wait 0.5");
+		game.Run("click OnMainGarageClicked", "wait 2");
+		game.Run(GarageTests.SwipeLeft);
+		game.Run("click OnGaragePlaneBuyClicked", "wait 0.5");
 		Assert.Equal("Buy a plane", game.Label("lblEventDisplayer"));
 
 		// The next start, in its first frame, before the menu counts the planes again.
