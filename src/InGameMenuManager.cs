@@ -308,21 +308,20 @@ public class InGameMenuManager : MonoBehaviour
 	private void Start()
 	{
 		MenuGlobals.menuAnimationTimer = 0f;
-		float num = 0f;
-		MenuGlobals.menuButtonGlobalDelay = num;
+		MenuGlobals.menuButtonGlobalDelay = 0f;
 		this.btnInGameNoPowerDown.MoveIn(true, false);
-		MenuGlobals.menuButtonGlobalDelay = num + 0.2f;
+		MenuGlobals.menuButtonGlobalDelay = 0.2f;
 		this.btnInGameHeadStart.MoveIn(true, false);
-		MenuGlobals.menuButtonGlobalDelay = num + 0.4f;
+		MenuGlobals.menuButtonGlobalDelay = 0.4f;
 		this.btnInGameDoubleCoins.MoveIn(true, false);
-		MenuGlobals.menuButtonGlobalDelay = num + 0.6f;
+		MenuGlobals.menuButtonGlobalDelay = 0.6f;
 		this.btnInGameScoreBooster.MoveIn(true, false);
-		int num2 = (int)Utility.CalculateRepairCost((int)Globals.selectedPlane.currentArmor, (int)Globals.selectedPlane.maxArmor);
+		int repairCost = Utility.CalculateRepairCost((int)Globals.selectedPlane.currentArmor, (int)Globals.selectedPlane.maxArmor);
 		// The repair offer is shown only when the repair would cost more than 4 coins.
-		if (num2 > 4)
+		if (repairCost > 4)
 		{
-			this.labelValueRepair.text = string.Format("{0:#,###0}", num2);
-			MenuGlobals.menuButtonGlobalDelay = num + 0.8f;
+			this.labelValueRepair.text = string.Format("{0:#,###0}", repairCost);
+			MenuGlobals.menuButtonGlobalDelay = 0.8f;
 			this.btnInGameRepair.MoveIn(true, false);
 			this.repairButtonShouldMoveOut = true;
 		}
@@ -350,8 +349,8 @@ public class InGameMenuManager : MonoBehaviour
 		}
 		// Real time is used instead of Time.deltaTime so menu animations and fades keep running
 		// while the game is paused with timeScale 0.
-		float num = Time.realtimeSinceStartup - this.lastRealTime;
-		MenuGlobals.menuAnimationTimer += num;
+		float realDeltaTime = Time.realtimeSinceStartup - this.lastRealTime;
+		MenuGlobals.menuAnimationTimer += realDeltaTime;
 		// Buttons accept taps only 0.75 s plus the current stagger delay after the last animation
 		// started. Every click handler checks menuButtonMode, so resetting menuAnimationTimer is
 		// how a screen blocks input while it animates.
@@ -366,39 +365,39 @@ public class InGameMenuManager : MonoBehaviour
 		// The start boost buttons stay up for startPowerUpTargetTimer seconds, 4 by default. Each
 		// purchase adds 0.35 s so the button's move-out can finish first. Setting the timer to -1
 		// afterwards makes this block run only once.
-		this.startPowerUpTimer += num;
+		this.startPowerUpTimer += realDeltaTime;
 		if (this.startPowerUpTargetTimer > 0f && this.startPowerUpTimer > this.startPowerUpTargetTimer)
 		{
 			// Unbought buttons leave one after another, 0.2 s apart. A bought button already left
 			// when it was clicked, so it is skipped.
-			float num2 = 0f;
+			float moveOutDelay = 0f;
 			if (!Globals.gameStats.startedWithNoPowerDown)
 			{
-				MenuGlobals.menuButtonGlobalDelay = num2;
+				MenuGlobals.menuButtonGlobalDelay = moveOutDelay;
 				this.btnInGameNoPowerDown.MoveOut(true);
 			}
 			if (!Globals.gameStats.startedWithHeadStart)
 			{
-				num2 += 0.2f;
-				MenuGlobals.menuButtonGlobalDelay = num2;
+				moveOutDelay += 0.2f;
+				MenuGlobals.menuButtonGlobalDelay = moveOutDelay;
 				this.btnInGameHeadStart.MoveOut(true);
 			}
 			if (!Globals.gameStats.startedWithDoubleCoins)
 			{
-				num2 += 0.2f;
-				MenuGlobals.menuButtonGlobalDelay = num2;
+				moveOutDelay += 0.2f;
+				MenuGlobals.menuButtonGlobalDelay = moveOutDelay;
 				this.btnInGameDoubleCoins.MoveOut(true);
 			}
 			if (!Globals.gameStats.startedWithScoreBooster)
 			{
-				num2 += 0.2f;
-				MenuGlobals.menuButtonGlobalDelay = num2;
+				moveOutDelay += 0.2f;
+				MenuGlobals.menuButtonGlobalDelay = moveOutDelay;
 				this.btnInGameScoreBooster.MoveOut(true);
 			}
 			if (this.repairButtonShouldMoveOut)
 			{
-				num2 += 0.2f;
-				MenuGlobals.menuButtonGlobalDelay = num2;
+				moveOutDelay += 0.2f;
+				MenuGlobals.menuButtonGlobalDelay = moveOutDelay;
 				this.btnInGameRepair.MoveOut(true);
 			}
 			this.inGameMissionController.CheckStartPowerUps();
@@ -409,18 +408,18 @@ public class InGameMenuManager : MonoBehaviour
 			}
 			// The coin multiplier stacks: run double coins times permanent double coins gives 1, 2
 			// or 4. The label stays empty at 1.
-			int num3 = 1;
+			int coinMultiplier = 1;
 			if (Globals.gameStats.startedWithDoubleCoins)
 			{
-				num3 *= 2;
+				coinMultiplier *= 2;
 			}
 			if (Globals.playerStats.hasPermanentDoubleCoin)
 			{
-				num3 *= 2;
+				coinMultiplier *= 2;
 			}
-			if (num3 > 1)
+			if (coinMultiplier > 1)
 			{
-				this.lblInGameCoinMultiplier.text = num3.ToString() + "X";
+				this.lblInGameCoinMultiplier.text = coinMultiplier.ToString() + "X";
 			}
 			if (Globals.gameStats.startedWithScoreBooster)
 			{
@@ -428,7 +427,7 @@ public class InGameMenuManager : MonoBehaviour
 			}
 			// The score and coin panels come in 1 s after the last boost button has started
 			// leaving.
-			MenuGlobals.menuButtonGlobalDelay = num2 + 1f;
+			MenuGlobals.menuButtonGlobalDelay = moveOutDelay + 1f;
 			this.panelInGameLeft.MoveIn(true);
 			this.panelInGameRight.MoveIn(true);
 			MenuGlobals.menuAnimationTimer = 0f;
@@ -438,18 +437,18 @@ public class InGameMenuManager : MonoBehaviour
 		{
 			this.startPowerUpTargetTimer = 1f;
 		}
-		float num4 = Time.realtimeSinceStartup - this.lastRealTime;
+		float fadeDeltaTime = Time.realtimeSinceStartup - this.lastRealTime;
 		Color color = this.transparentBackgroundScript.color;
 		// The dim background moves toward its target by 1 alpha per real second and caps at 0.8. A
 		// full fade-in therefore takes 0.8 s. The panel is switched off once the alpha is
 		// practically zero.
 		if (this.isTransparentBackgroundActive)
 		{
-			color.a = Mathf.Min(0.8f, color.a + num4);
+			color.a = Mathf.Min(0.8f, color.a + fadeDeltaTime);
 		}
 		else
 		{
-			color.a = Mathf.Max(0f, color.a - num4);
+			color.a = Mathf.Max(0f, color.a - fadeDeltaTime);
 		}
 		if (color.a <= 0.001f)
 		{
@@ -471,7 +470,7 @@ public class InGameMenuManager : MonoBehaviour
 		if (this.isTransparentBackground2FadingOut)
 		{
 			Color color2 = this.transparentBackgroundScript2.color;
-			color2.a = Mathf.Max(0f, color2.a - num4);
+			color2.a = Mathf.Max(0f, color2.a - fadeDeltaTime);
 			if (color2.a <= 0.001f)
 			{
 				this.panelTransparency2.SetActive(false);
@@ -603,23 +602,23 @@ public class InGameMenuManager : MonoBehaviour
 			// A physical joystick needs no touch hints, so all three are marked as shown together.
 			if (MainManager.isJoystickConnected)
 			{
-				bool flag = false;
+				bool tutorialMarked = false;
 				if (!Globals.tutorialManager.shownPutFingerTutorial)
 				{
 					Globals.tutorialManager.shownPutFingerTutorial = true;
-					flag = true;
+					tutorialMarked = true;
 				}
 				if (!Globals.tutorialManager.shownMoveHorizontalTutorial)
 				{
 					Globals.tutorialManager.shownMoveHorizontalTutorial = true;
-					flag = true;
+					tutorialMarked = true;
 				}
 				if (!Globals.tutorialManager.shownMoveVerticalTutorial)
 				{
 					Globals.tutorialManager.shownMoveVerticalTutorial = true;
-					flag = true;
+					tutorialMarked = true;
 				}
-				if (flag)
+				if (tutorialMarked)
 				{
 					SaveManager.SaveTutorialManager();
 				}
@@ -831,23 +830,23 @@ public class InGameMenuManager : MonoBehaviour
 		this.lblInGameScore.text = string.Format("{0:#,###0}", (int)Globals.gameStats.score);
 		this.lblInGameCoin.text = string.Format("{0:#,###0}", Globals.gameStats.pickedCoin);
 		this.lblInGameGem.text = string.Format("{0:#,###0}", Globals.gameStats.pickedGem);
-		int length = this.lblInGameScore.text.Length;
-		int length2 = this.lblInGameCoin.text.Length;
-		int length3 = this.lblInGameGem.text.Length;
-		if (length != this.lastScoreTextLength)
+		int scoreTextLength = this.lblInGameScore.text.Length;
+		int coinTextLength = this.lblInGameCoin.text.Length;
+		int gemTextLength = this.lblInGameGem.text.Length;
+		if (scoreTextLength != this.lastScoreTextLength)
 		{
-			this.imgInGameScoreBack.width = 100 + 18 * length;
-			this.lastScoreTextLength = length;
+			this.imgInGameScoreBack.width = 100 + 18 * scoreTextLength;
+			this.lastScoreTextLength = scoreTextLength;
 		}
-		if (length2 != this.lastCoinTextLength)
+		if (coinTextLength != this.lastCoinTextLength)
 		{
-			this.imgInGameCoinBack.width = 90 + 15 * length2;
-			this.lastCoinTextLength = length2;
+			this.imgInGameCoinBack.width = 90 + 15 * coinTextLength;
+			this.lastCoinTextLength = coinTextLength;
 		}
-		if (length3 != this.lastGemTextLength)
+		if (gemTextLength != this.lastGemTextLength)
 		{
-			this.imgInGameGemBack.width = 90 + 15 * length3;
-			this.lastGemTextLength = length3;
+			this.imgInGameGemBack.width = 90 + 15 * gemTextLength;
+			this.lastGemTextLength = gemTextLength;
 		}
 	}
 
@@ -857,25 +856,24 @@ public class InGameMenuManager : MonoBehaviour
 	/// </summary>
 	private void UpdateWarnings()
 	{
-		float a = Mathf.Sin(this.sinTimer);
+		float alpha = Mathf.Sin(this.sinTimer);
 		this.sinTimer += 5f * Time.deltaTime;
-		if (this.sinTimer > 6.28318548f)
+		if (this.sinTimer > 2f * Mathf.PI)
 		{
-			this.sinTimer -= 6.28318548f;
+			this.sinTimer -= 2f * Mathf.PI;
 		}
 		// The warning shows while fuel is below a quarter of maxFuel.
-		float num = Globals.selectedPlane.currentFuel / Globals.selectedPlane.maxFuel;
-		bool flag = num < 0.25f;
-		if (flag)
+		float fuelRatio = Globals.selectedPlane.currentFuel / Globals.selectedPlane.maxFuel;
+		if (fuelRatio < 0.25f)
 		{
 			if (!this.lblFuelWarningObj.activeSelf)
 			{
 				this.lblFuelWarningObj.SetActive(true);
 				this.sinTimer = 0f;
-				a = 0f;
+				alpha = 0f;
 			}
 			Color color = this.lblFuelWarning.color;
-			color.a = a;
+			color.a = alpha;
 			this.lblFuelWarning.color = color;
 		}
 		else if (this.lblFuelWarningObj.activeSelf)
@@ -905,8 +903,7 @@ public class InGameMenuManager : MonoBehaviour
 			Color color = this.lblHighScore.color;
 			color.a = Mathf.Max(0f, color.a - Time.deltaTime);
 			this.lblHighScore.color = color;
-			Transform transform = this.lblHighScoreTrans;
-			transform.localScale += new Vector3(Time.deltaTime, Time.deltaTime, Time.deltaTime) * 1.55f;
+			this.lblHighScoreTrans.localScale += new Vector3(Time.deltaTime, Time.deltaTime, Time.deltaTime) * 1.55f;
 			if (color.a <= 0.01f)
 			{
 				this.showHighScore = false;
@@ -1056,7 +1053,7 @@ public class InGameMenuManager : MonoBehaviour
 	private void UpdatePopupMenuLabels()
 	{
 		// The score is truncated to an int before it is formatted.
-		this.lblPopupMenuScoreValue.text = string.Format("{0:#,###0}", (long)((int)Globals.gameStats.score));
+		this.lblPopupMenuScoreValue.text = string.Format("{0:#,###0}", (int)Globals.gameStats.score);
 		this.lblPopupMenuDistanceValue.text = LanguageHelper.GetDistanceText(Globals.gameStats.flyDistance);
 		this.lblPopupMenuCoinsValue.text = string.Format("{0:#,###0}", Globals.gameStats.pickedCoin);
 		this.lblPopupMenuMultiplierValue.text = Globals.playerStats.scoreMultiplier.ToString() + "X";
@@ -1222,8 +1219,8 @@ public class InGameMenuManager : MonoBehaviour
 		if (Globals.gameStats.usedSaveMeCount < Globals.playerStats.saveMeUpgradeCount + 1)
 		{
 			this.panelSaveMeObj.SetActive(true);
-			int num = Utility.CalculateSaveMePrice(Globals.gameStats.usedSaveMeCount);
-			this.lblSaveMeGemValue.text = num.ToString();
+			int saveMePrice = Utility.CalculateSaveMePrice(Globals.gameStats.usedSaveMeCount);
+			this.lblSaveMeGemValue.text = saveMePrice.ToString();
 			this.lblSaveMeLeftValue.text = LanguageHelper.GetSaveMeLeftValueText(Globals.playerStats.totalGems);
 			MenuGlobals.menuAnimationTimer = 0f;
 			MenuGlobals.menuButtonGlobalDelay = 0f;
@@ -1255,7 +1252,7 @@ public class InGameMenuManager : MonoBehaviour
 				"delay",
 				0f,
 				"ignoretimescale",
-				(Time.timeScale <= 0.9f) ? true : false,
+				Time.timeScale <= 0.9f,
 				"easetype",
 				iTween.EaseType.linear,
 				"onupdate",
@@ -1330,10 +1327,10 @@ public class InGameMenuManager : MonoBehaviour
 		this.btnSaveMeForFree.isEnabled = false;
 		this.btnSaveMe.isEnabled = false;
 		this.saveMeClicked = true;
-		int num = Utility.CalculateSaveMePrice(Globals.gameStats.usedSaveMeCount);
-		if (Globals.playerStats.totalGems >= num)
+		int saveMePrice = Utility.CalculateSaveMePrice(Globals.gameStats.usedSaveMeCount);
+		if (Globals.playerStats.totalGems >= saveMePrice)
 		{
-			this.SaveAndResumeGame(num);
+			this.SaveAndResumeGame(saveMePrice);
 		}
 		else
 		{
@@ -1341,7 +1338,7 @@ public class InGameMenuManager : MonoBehaviour
 			// over. The gem popup gets this object and method name so it can call OnSaveMeClicked
 			// again after a purchase.
 			this.saveMeClicked = false;
-			this.popupIAPManager.HandleGemPopup(num, base.gameObject, "InGameMenuManager", "OnSaveMeClicked");
+			this.popupIAPManager.HandleGemPopup(saveMePrice, base.gameObject, "InGameMenuManager", "OnSaveMeClicked");
 		}
 	}
 
@@ -1408,24 +1405,24 @@ public class InGameMenuManager : MonoBehaviour
 		Vector3 currentTerrainEnterPosition = this.landscapeManager.currentTerrainEnterPosition;
 		currentTerrainEnterPosition.y = 10f;
 		Vector3 currentTerrainEnterDirection = this.landscapeManager.currentTerrainEnterDirection;
-		GameObject gameObject = GameObject.FindGameObjectWithTag("Plane" + Globals.selectedPlane.index);
-		PlaneMover component = gameObject.GetComponent<PlaneMover>();
-		component.startPositon = currentTerrainEnterPosition;
-		component.lookDirection = currentTerrainEnterDirection;
-		component.strafeDist = 0f;
-		component.elevateDist = 0f;
-		component.rollRot = 0f;
-		component.pitchRot = 0f;
-		component.horizontalMoveDirection = HorizontalMoveDirection.None;
-		component.turnPointPassed = false;
-		component.speed = component.trivialSpeed;
-		component.startElevateDist = 10f;
-		component.resetTimer = 0f;
-		component.resetBlinkTimer = 0f;
-		FollowCamera component2 = gameObject.GetComponent<FollowCamera>();
-		component2.currentFollowDistance = -1f;
-		gameObject.transform.position = currentTerrainEnterPosition;
-		gameObject.transform.rotation = Quaternion.LookRotation(currentTerrainEnterDirection);
+		GameObject planeObj = GameObject.FindGameObjectWithTag("Plane" + Globals.selectedPlane.index);
+		PlaneMover planeMover = planeObj.GetComponent<PlaneMover>();
+		planeMover.startPositon = currentTerrainEnterPosition;
+		planeMover.lookDirection = currentTerrainEnterDirection;
+		planeMover.strafeDist = 0f;
+		planeMover.elevateDist = 0f;
+		planeMover.rollRot = 0f;
+		planeMover.pitchRot = 0f;
+		planeMover.horizontalMoveDirection = HorizontalMoveDirection.None;
+		planeMover.turnPointPassed = false;
+		planeMover.speed = planeMover.trivialSpeed;
+		planeMover.startElevateDist = 10f;
+		planeMover.resetTimer = 0f;
+		planeMover.resetBlinkTimer = 0f;
+		FollowCamera followCamera = planeObj.GetComponent<FollowCamera>();
+		followCamera.currentFollowDistance = -1f;
+		planeObj.transform.position = currentTerrainEnterPosition;
+		planeObj.transform.rotation = Quaternion.LookRotation(currentTerrainEnterDirection);
 		Globals.selectedPlane.currentHealth = Globals.selectedPlane.maxHealth;
 		Globals.selectedPlane.damageLeft = 0f;
 		Globals.selectedPlane.damageRight = 0f;
@@ -1435,16 +1432,16 @@ public class InGameMenuManager : MonoBehaviour
 		// Armor gets a partial refill that is larger the more damaged the plane is. With maxArmor
 		// 120 and currentArmor 30 (ratio 0.25), it adds 120/6 = 20, giving 50. Only the top tier
 		// clamps to maxArmor.
-		float num = Globals.selectedPlane.currentArmor / Globals.selectedPlane.maxArmor;
-		if (num < 0.3f)
+		float armorRatio = Globals.selectedPlane.currentArmor / Globals.selectedPlane.maxArmor;
+		if (armorRatio < 0.3f)
 		{
 			Globals.selectedPlane.currentArmor += Globals.selectedPlane.maxArmor / 6f;
 		}
-		else if (num < 0.5f)
+		else if (armorRatio < 0.5f)
 		{
 			Globals.selectedPlane.currentArmor += Globals.selectedPlane.maxArmor / 9f;
 		}
-		else if (num < 0.8f)
+		else if (armorRatio < 0.8f)
 		{
 			Globals.selectedPlane.currentArmor += Globals.selectedPlane.maxArmor / 12f;
 		}
@@ -1466,7 +1463,6 @@ public class InGameMenuManager : MonoBehaviour
 	/// </summary>
 	private void ShowGameOverPanel(float delay)
 	{
-		float num = delay;
 		Globals.playerStats.lifetimePlayCount++;
 		Globals.playerStats.lifetimePlayTime += (int)Globals.gameStats.elapsedTime;
 		TPGameServicesManager.PostScore((int)Globals.gameStats.score);
@@ -1482,14 +1478,14 @@ public class InGameMenuManager : MonoBehaviour
 		this.UpdatePopupMenuLabels();
 		this.missionGUIManager.UpdateActiveMissions();
 		this.btnPopupMenuClose.SetActive(false);
-		this.ActivatePopupMenu(num);
-		num += 1f;
+		this.ActivatePopupMenu(delay);
+		delay += 1f;
 		// A new best is stored before the summary slides in. The banner enters from two screen
 		// widths to the right.
 		if ((int)Globals.gameStats.score > Globals.playerStats.localMaxScore)
 		{
 			Globals.playerStats.localMaxScore = (int)Globals.gameStats.score;
-			MenuGlobals.menuButtonGlobalDelay = num;
+			MenuGlobals.menuButtonGlobalDelay = delay;
 			iTween.ValueTo(base.gameObject, iTween.Hash(new object[]
 			{
 				"from",
@@ -1501,7 +1497,7 @@ public class InGameMenuManager : MonoBehaviour
 				"time",
 				MenuGlobals.menuButtonMoveInTime / 2.5f,
 				"ignoretimescale",
-				(Time.timeScale <= 0.9f) ? true : false,
+				Time.timeScale <= 0.9f,
 				"easetype",
 				iTween.EaseType.easeInQuad,
 				"onstart",
@@ -1511,16 +1507,16 @@ public class InGameMenuManager : MonoBehaviour
 				"oncomplete",
 				"OnHighScoreMoveInComplete"
 			}));
-			num += 1f;
+			delay += 1f;
 		}
-		bool flag = false;
+		bool showVideoOffer = false;
 		// A rewarded ad is offered every third game, for example on games 3, 6 and 9, unless ads
 		// were removed.
 		if (!Globals.playerStats.hasPermanentRemoveAds && Globals.gamesPlayed != 0 && Globals.gamesPlayed % 3 == 0 && TPVideoManager.IsAdAvailable())
 		{
-			flag = true;
+			showVideoOffer = true;
 		}
-		this.missionGUIManager.HandleCompletedMissions(num, flag);
+		this.missionGUIManager.HandleCompletedMissions(delay, showVideoOffer);
 		SaveManager.SaveActiveMissions();
 		SaveManager.SavePlayerStats();
 		// Armor is saved so that damage carries over into the next run.
@@ -1654,12 +1650,12 @@ public class InGameMenuManager : MonoBehaviour
 		{
 			return;
 		}
-		int num = (int)Utility.CalculateRepairCost((int)Globals.selectedPlane.currentArmor, (int)Globals.selectedPlane.maxArmor);
-		if (Globals.playerStats.totalCoins >= num)
+		int repairCost = Utility.CalculateRepairCost((int)Globals.selectedPlane.currentArmor, (int)Globals.selectedPlane.maxArmor);
+		if (Globals.playerStats.totalCoins >= repairCost)
 		{
 			this.inGameMissionController.HandleRepair();
-			this.inGameMissionController.HandleCoinsSpent(num);
-			Globals.playerStats.totalCoins -= num;
+			this.inGameMissionController.HandleCoinsSpent(repairCost);
+			Globals.playerStats.totalCoins -= repairCost;
 			// Repairs armor to full and saves it to the plane's prefs right away.
 			Globals.selectedPlane.currentArmor = Globals.selectedPlane.maxArmor;
 			this.airplanePrefs[Globals.selectedPlane.index].currentArmor = (int)Globals.selectedPlane.currentArmor;
@@ -1671,7 +1667,7 @@ public class InGameMenuManager : MonoBehaviour
 		}
 		else
 		{
-			this.popupIAPManager.HandleCoinPopup(num, base.gameObject, "InGameMenuManager", "OnRepairClicked");
+			this.popupIAPManager.HandleCoinPopup(repairCost, base.gameObject, "InGameMenuManager", "OnRepairClicked");
 		}
 	}
 
@@ -1693,7 +1689,7 @@ public class InGameMenuManager : MonoBehaviour
 			"time",
 			1f,
 			"ignoretimescale",
-			(Time.timeScale <= 0.9f) ? true : false,
+			Time.timeScale <= 0.9f,
 			"easetype",
 			iTween.EaseType.easeInQuad,
 			"onupdate",
@@ -1754,7 +1750,7 @@ public class InGameMenuManager : MonoBehaviour
 			"time",
 			0.6f,
 			"ignoretimescale",
-			(Time.timeScale <= 0.9f) ? true : false,
+			Time.timeScale <= 0.9f,
 			"easetype",
 			iTween.EaseType.easeInQuad,
 			"onupdate",
@@ -1775,7 +1771,7 @@ public class InGameMenuManager : MonoBehaviour
 			"time",
 			0.6f,
 			"ignoretimescale",
-			(Time.timeScale <= 0.9f) ? true : false,
+			Time.timeScale <= 0.9f,
 			"easetype",
 			iTween.EaseType.easeInQuad,
 			"onupdate",
@@ -1803,7 +1799,7 @@ public class InGameMenuManager : MonoBehaviour
 			"time",
 			1.1f,
 			"ignoretimescale",
-			(Time.timeScale <= 0.9f) ? true : false,
+			Time.timeScale <= 0.9f,
 			"easetype",
 			iTween.EaseType.easeInQuad,
 			"onupdate",
@@ -1834,86 +1830,86 @@ public class InGameMenuManager : MonoBehaviour
 	/// Credits a finished consumable purchase. Coin packs go to coins and gem packs to gems, and
 	/// both also count toward the lifetime totals. The three larger packs pay out more while the
 	/// matching discount campaign runs: pack 3 pays 250000 coins (or 250 gems) normally and 315000
-	/// (or 315) under DiscountSet3. A product id that matches none of the branches keeps flag true
-	/// and num7 at 0, so it credits 0 coins.
+	/// (or 315) under DiscountSet3. A product id that matches none of the branches keeps isCoinPack true
+	/// and amount at 0, so it credits 0 coins.
 	/// </summary>
 	private void OnPurchaseConsumableSuccess(string productId)
 	{
-		int num = (!Globals.hasDiscountCampaign || Globals.discountCampaignType != DiscountCampaignType.DiscountSet3) ? 250000 : 315000;
-		int num2 = (!Globals.hasDiscountCampaign || Globals.discountCampaignType != DiscountCampaignType.DiscountSet4) ? 700000 : 875000;
-		int num3 = (!Globals.hasDiscountCampaign || Globals.discountCampaignType != DiscountCampaignType.DiscountSet5) ? 1800000 : 2250000;
-		int num4 = (!Globals.hasDiscountCampaign || Globals.discountCampaignType != DiscountCampaignType.DiscountSet3) ? 250 : 315;
-		int num5 = (!Globals.hasDiscountCampaign || Globals.discountCampaignType != DiscountCampaignType.DiscountSet4) ? 700 : 875;
-		int num6 = (!Globals.hasDiscountCampaign || Globals.discountCampaignType != DiscountCampaignType.DiscountSet5) ? 1800 : 2250;
-		bool flag = true;
-		int num7 = 0;
+		int coin3xValue = (!Globals.hasDiscountCampaign || Globals.discountCampaignType != DiscountCampaignType.DiscountSet3) ? 250000 : 315000;
+		int coin4xValue = (!Globals.hasDiscountCampaign || Globals.discountCampaignType != DiscountCampaignType.DiscountSet4) ? 700000 : 875000;
+		int coin5xValue = (!Globals.hasDiscountCampaign || Globals.discountCampaignType != DiscountCampaignType.DiscountSet5) ? 1800000 : 2250000;
+		int gem3xValue = (!Globals.hasDiscountCampaign || Globals.discountCampaignType != DiscountCampaignType.DiscountSet3) ? 250 : 315;
+		int gem4xValue = (!Globals.hasDiscountCampaign || Globals.discountCampaignType != DiscountCampaignType.DiscountSet4) ? 700 : 875;
+		int gem5xValue = (!Globals.hasDiscountCampaign || Globals.discountCampaignType != DiscountCampaignType.DiscountSet5) ? 1800 : 2250;
+		bool isCoinPack = true;
+		int amount = 0;
 		if (productId == TPIAPManager.coin1xStr)
 		{
-			flag = true;
-			num7 = 20000;
+			isCoinPack = true;
+			amount = 20000;
 		}
 		else if (productId == TPIAPManager.coin2xStr)
 		{
-			flag = true;
-			num7 = 60000;
+			isCoinPack = true;
+			amount = 60000;
 		}
 		else if (productId == TPIAPManager.coin3xStr)
 		{
-			flag = true;
-			num7 = num;
+			isCoinPack = true;
+			amount = coin3xValue;
 		}
 		else if (productId == TPIAPManager.coin4xStr)
 		{
-			flag = true;
-			num7 = num2;
+			isCoinPack = true;
+			amount = coin4xValue;
 		}
 		else if (productId == TPIAPManager.coin5xStr)
 		{
-			flag = true;
-			num7 = num3;
+			isCoinPack = true;
+			amount = coin5xValue;
 		}
 		else if (productId == TPIAPManager.gem1xStr)
 		{
-			flag = false;
-			num7 = 20;
+			isCoinPack = false;
+			amount = 20;
 		}
 		else if (productId == TPIAPManager.gem2xStr)
 		{
-			flag = false;
-			num7 = 60;
+			isCoinPack = false;
+			amount = 60;
 		}
 		else if (productId == TPIAPManager.gem3xStr)
 		{
-			flag = false;
-			num7 = num4;
+			isCoinPack = false;
+			amount = gem3xValue;
 		}
 		else if (productId == TPIAPManager.gem4xStr)
 		{
-			flag = false;
-			num7 = num5;
+			isCoinPack = false;
+			amount = gem4xValue;
 		}
 		else if (productId == TPIAPManager.gem5xStr)
 		{
-			flag = false;
-			num7 = num6;
+			isCoinPack = false;
+			amount = gem5xValue;
 		}
-		if (flag)
+		if (isCoinPack)
 		{
-			Globals.playerStats.totalCoins += num7;
-			Globals.playerStats.lifetimeCoins += num7;
+			Globals.playerStats.totalCoins += amount;
+			Globals.playerStats.lifetimeCoins += amount;
 			SaveManager.SavePlayerStats();
 			SaveManager.SaveAllGameData();
-			this.messageBoxManager.SetMessage(LanguageHelper.GetMessageBoxPurchaseCoinsText(num7));
+			this.messageBoxManager.SetMessage(LanguageHelper.GetMessageBoxPurchaseCoinsText(amount));
 			this.messageBoxManager.SetOKButtonActive(true);
 			this.messageBoxManager.SetCanBeClosed(true);
 		}
 		else
 		{
-			Globals.playerStats.totalGems += num7;
-			Globals.playerStats.lifetimeGems += num7;
+			Globals.playerStats.totalGems += amount;
+			Globals.playerStats.lifetimeGems += amount;
 			SaveManager.SavePlayerStats();
 			SaveManager.SaveAllGameData();
-			this.messageBoxManager.SetMessage(LanguageHelper.GetMessageBoxPurchaseGemsText(num7));
+			this.messageBoxManager.SetMessage(LanguageHelper.GetMessageBoxPurchaseGemsText(amount));
 			this.messageBoxManager.SetOKButtonActive(true);
 			this.messageBoxManager.SetCanBeClosed(true);
 		}
