@@ -76,7 +76,7 @@ public class ItemHandler:MonoBehaviour
 		// Lookups by object name and tag assume these objects exist in the scene; a missing one
 		// leaves its field null and fails later in Update or PutItems.
 		itemPoolManager = GameObject.Find ("Main Manager").GetComponent (typeof(ItemPoolManager)) as ItemPoolManager;
-		GameObject planeObj = (GameObject)GameObject.FindGameObjectWithTag ("Plane" + Globals.selectedPlane.index);
+		GameObject planeObj = GameObject.FindGameObjectWithTag ("Plane" + Globals.selectedPlane.index);
 		planeObjTrans = planeObj.transform;
 		effects = planeObj.GetComponent<Effects> (); //Needed for putpicks
 		audioManager = GameObject.Find ("Audio Manager").GetComponent (typeof(AudioManager)) as AudioManager;
@@ -229,7 +229,7 @@ public class ItemHandler:MonoBehaviour
 					fuelTrans.rotation = rotation;
 					fuel.SetActive (true);
 					fuelList [currentFuelListIndex].Add (fuelTrans);
-					GameObject backDecor = (GameObject)itemPoolManager.backYellowPool [itemPoolManager.backYellowPoolIndex];
+					GameObject backDecor = itemPoolManager.backYellowPool [itemPoolManager.backYellowPoolIndex];
 					if (backDecor != null) {
 						Transform backDecorTrans = backDecor.transform;
 						if (backDecorTrans.position.y > 90000f) {
@@ -296,7 +296,7 @@ public class ItemHandler:MonoBehaviour
 				gemTrans.rotation = rotation;
 				gem.SetActive (true);
 				gemList [currentGemListIndex].Add (gemTrans);
-				GameObject backDecor = (GameObject)itemPoolManager.backGreenPool [itemPoolManager.backGreenPoolIndex];
+				GameObject backDecor = itemPoolManager.backGreenPool [itemPoolManager.backGreenPoolIndex];
 				if (backDecor != null) {
 					Transform backDecorTrans = backDecor.transform;
 					if (backDecorTrans.position.y > 90000f) {
@@ -328,10 +328,10 @@ public class ItemHandler:MonoBehaviour
 			// The pool entry is picked at random instead of by cycling an index, so a busy entry
 			// just means no power-up this time.
 			int ipowerDown = UnityEngine.Random.Range (0, itemPoolManager.powerDownPool.Count);
-			powerUp = (GameObject)itemPoolManager.powerDownPool [ipowerDown];
+			powerUp = itemPoolManager.powerDownPool [ipowerDown];
 		} else {
 			int ipowerUp = UnityEngine.Random.Range (0, itemPoolManager.powerUpPool.Count);
-			powerUp = (GameObject)itemPoolManager.powerUpPool [ipowerUp];
+			powerUp = itemPoolManager.powerUpPool [ipowerUp];
 		}
 
 		if (powerUp != null) {
@@ -343,7 +343,7 @@ public class ItemHandler:MonoBehaviour
 				powerUp.SetActive (true);
 				powerUpList [currentPowerUpListIndex].Add (powerUpTrans);
 				if (isPowerDown) {
-					GameObject backDecor = (GameObject)itemPoolManager.backRedPool [itemPoolManager.backRedPoolIndex];
+					GameObject backDecor = itemPoolManager.backRedPool [itemPoolManager.backRedPoolIndex];
 					if (backDecor != null) {
 						Transform backDecorTrans = backDecor.transform;
 						if (backDecorTrans.position.y > 90000f) {
@@ -355,7 +355,7 @@ public class ItemHandler:MonoBehaviour
 					}
 					itemPoolManager.backRedPoolIndex = (itemPoolManager.backRedPoolIndex + 1) % itemPoolManager.backRedPool.Count;
 				} else {
-					GameObject backDecor = (GameObject)itemPoolManager.backYellowPool [itemPoolManager.backYellowPoolIndex];
+					GameObject backDecor = itemPoolManager.backYellowPool [itemPoolManager.backYellowPoolIndex];
 					if (backDecor != null) {
 						Transform backDecorTrans = backDecor.transform;
 						if (backDecorTrans.position.y > 90000f) {
@@ -463,10 +463,10 @@ public class ItemHandler:MonoBehaviour
 			List<Transform> currentFuelList = fuelList[i];
 			List<Transform> currentBackList = fuelBackList[i];
 			for (int j = 0; j < currentFuelList.Count; j++) {
-				Transform fuelTrans = (Transform)currentFuelList[j];
+				Transform fuelTrans = currentFuelList[j];
 				// Every fuel entry has a decor entry at the same index; it is null when the can
 				// was placed without one.
-				Transform backFuelTrans = (Transform)currentBackList[j];
+				Transform backFuelTrans = currentBackList[j];
 				Vector3 fuelPosition = fuelTrans.position;
 				if (fuelPosition.y < 90000f) {
 					if (backFuelTrans != null) {
@@ -510,9 +510,9 @@ public class ItemHandler:MonoBehaviour
 		}
 		Vector3 position = planeObjTrans.position;
 		for (int i = 0; i < coinList.Count; i++) {
-			List<Transform> currentCoinList = (List<Transform>)coinList[i];
+			List<Transform> currentCoinList = coinList[i];
 			for (int j = 0; j < currentCoinList.Count; j++) {
-				Transform coinTrans = (Transform)currentCoinList[j];
+				Transform coinTrans = currentCoinList[j];
 				Vector3 coinPosition = coinTrans.position;
 				if (coinPosition.y < 90000f) {
 					coinTrans.Rotate (rotateAxis, rotateSpeed * Time.deltaTime);
@@ -561,13 +561,13 @@ public class ItemHandler:MonoBehaviour
 	{
 		Vector3 position = planeObjTrans.position;
 		for (int i = 0; i < gemList.Count; i++) {
-			List<Transform> currentGemList = (List<Transform>)gemList[i];
-			List<Transform> currentBackList = (List<Transform>)gemBackList[i];
+			List<Transform> currentGemList = gemList[i];
+			List<Transform> currentBackList = gemBackList[i];
 			for (int j = 0; j < currentGemList.Count; j++) {
-				Transform gemTrans = (Transform)currentGemList[j];
+				Transform gemTrans = currentGemList[j];
 				// This assumes a green decor was added for every gem; otherwise the index goes out
 				// of range.
-				Transform backGemTrans = (Transform)currentBackList[j];
+				Transform backGemTrans = currentBackList[j];
 				Vector3 gemPosition = gemTrans.position;
 				if (gemPosition.y < 90000f) {
 					backGemTrans.Rotate (backRotateAxis, backRotateSpeed * Time.deltaTime);
@@ -598,11 +598,11 @@ public class ItemHandler:MonoBehaviour
 	{
 		Vector3 position = planeObjTrans.position;
 		for (int i = 0; i < powerUpList.Count; i++) {
-			List<Transform> currentPowerUpList = (List<Transform>)powerUpList[i];
-			List<Transform> currentBackList = (List<Transform>)powerUpBackList[i];
+			List<Transform> currentPowerUpList = powerUpList[i];
+			List<Transform> currentBackList = powerUpBackList[i];
 			for (int j = 0; j < currentPowerUpList.Count; j++) {
-				Transform powerUpTrans = (Transform)currentPowerUpList[j];
-				Transform backPowerUpTrans = (Transform)currentBackList[j];
+				Transform powerUpTrans = currentPowerUpList[j];
+				Transform backPowerUpTrans = currentBackList[j];
 				Vector3 powerUpPosition = powerUpTrans.position;
 				if (powerUpPosition.y < 90000f) {
 					if (backPowerUpTrans != null) {
