@@ -123,8 +123,8 @@ public class BossManager : MonoBehaviour{
 			// transparent and the label blinks about every 1.26 s.
 			float newVal = Mathf.Sin(sinTimer);
 			sinTimer += 5.0f * Time.deltaTime;
-			if(sinTimer > 2.0f*3.1415927f){
-				sinTimer -= 2.0f*3.1415927f;
+			if(sinTimer > 2.0f*Mathf.PI){
+				sinTimer -= 2.0f*Mathf.PI;
 			}
 
 			Color newColor = lblBoss.color;

@@ -549,7 +549,7 @@ public class MissionGUIManager : MonoBehaviour
     public void OnLevelAwardCloseClicked()
     {
         // Clicks are ignored while menuButtonMode is non-zero.
-        if (MenuGlobals.menuButtonMode != 0)
+        if (MenuGlobals.menuButtonMode != MenuButtonMode.Ready)
             return;
 
         MenuGlobals.menuAnimationTimer = 0;
@@ -638,7 +638,7 @@ public class MissionGUIManager : MonoBehaviour
     /// </summary>
     public void OnRankAwardCloseClicked()
     {
-        if (MenuGlobals.menuButtonMode != 0)
+        if (MenuGlobals.menuButtonMode != MenuButtonMode.Ready)
             return;
 
         MenuGlobals.menuAnimationTimer = 0;
