@@ -9,10 +9,9 @@ public class BossBoat : MonoBehaviour {
     private const float EXPLOSION_1_DELAY = 0.0f;
     private const float EXPLOSION_2_DELAY = 1.8f;
     /// <summary>
-    /// This value is a height in world units, not a time. The last explosion fires once the sinking
-    /// boat drops to this height.
+    /// The last explosion fires once the sinking boat drops to this height in world units.
     /// </summary>
-    private const float EXPLOSION_3_DELAY = 0.1f; // The height of the boat is used to try and time this explosion properly.
+    private const float EXPLOSION_3_HEIGHT = 0.1f; // The height of the boat is used to try and time this explosion properly.
 
     private const float MAX_STRAFE_DIST = 9.0f;
     private const int MAX_ADD_STRAFE = 4;
@@ -259,7 +258,7 @@ public class BossBoat : MonoBehaviour {
                 }
 
                 // Use boat height to time when to play the third explosion.
-                if (additionalMove.y <= EXPLOSION_3_DELAY && !explosionBiggestCompleted) {
+                if (additionalMove.y <= EXPLOSION_3_HEIGHT && !explosionBiggestCompleted) {
                     audioManager.ExplosionBigPlay();
                     followCamera.ShakeCamera();
                     explosionBiggest.Play();

@@ -41,10 +41,10 @@ public class ColliderHandler:MonoBehaviour
 			return;	
 		}
 
-		GameObject other2 = other.gameObject;
+		GameObject otherObj = other.gameObject;
 
 		//Plane crashes if other hit object is a ground
-		if (other2.tag == "TerrainCollider")
+		if (otherObj.tag == "TerrainCollider")
 		{
 				// Terrain ends the run at once, before shake, sound or damage, so ground hits
 				// never reach the damage path.
@@ -64,7 +64,7 @@ public class ColliderHandler:MonoBehaviour
 		audioManager.ExplosionPlay();
 
 		//Get object properties
-		ObjectProperties objProp = other2.GetComponent<ObjectProperties>();
+		ObjectProperties objProp = otherObj.GetComponent<ObjectProperties>();
 		// Objects without ObjectProperties still shake the camera and play sounds above, but
 		// record no handicap and deal no damage.
 		if (objProp == null)
