@@ -140,8 +140,8 @@ public class LandscapeManager : MonoBehaviour
 				// The cross product of the exit direction with up gives the side axis that the
 				// tile is offset along, so its edge lines up with the exit point. Heading +z, this
 				// is -x, which matches the -extents.x used in Awake.
-				Vector3 rightVectorS = Vector3.Cross(lastTerrainExitDirection, upVector).normalized;
-				lastTerrain.transform.position = lastTerrainExitPosition + rightVectorS * lastTerrain.GetComponent<Renderer>().bounds.extents.x;
+				Vector3 leftVectorS = Vector3.Cross(lastTerrainExitDirection, upVector).normalized;
+				lastTerrain.transform.position = lastTerrainExitPosition + leftVectorS * lastTerrain.GetComponent<Renderer>().bounds.extents.x;
 				float angleS = Vector3.Angle(forwardVector, lastTerrainExitDirection);
 				// Vector3.Angle returns only 0 to 180. Near 90 degrees the cross product's sign
 				// tells a left heading from a right one, so the yaw turns the correct way.
@@ -156,7 +156,7 @@ public class LandscapeManager : MonoBehaviour
 
 				lastTerrainEnterPosition = lastTerrainExitPosition;
 				lastTerrainExitPosition = lastTerrainExitPosition + lastTerrainExitDirection * 2.0f * lastTerrain.GetComponent<Renderer>().bounds.extents.z;
-				lastTerrainRightDirection = -rightVectorS;
+				lastTerrainRightDirection = -leftVectorS;
 				lastTerrainEnterDirection = lastTerrainExitDirection;
 				lastTerrainCenter = lastTerrainExitPosition - lastTerrainExitDirection * lastTerrain.GetComponent<Renderer>().bounds.extents.z;
 				break;
@@ -165,8 +165,8 @@ public class LandscapeManager : MonoBehaviour
 				lastTerrainDirection = TerrainDirection.Left;
 				lastTerrain = GetTerrainFromScenarioItem(item);
 
-				Vector3 rightVectorL = Vector3.Cross(lastTerrainExitDirection, upVector).normalized;
-				lastTerrain.transform.position = lastTerrainExitPosition + rightVectorL * lastTerrain.GetComponent<Renderer>().bounds.extents.x;
+				Vector3 leftVectorL = Vector3.Cross(lastTerrainExitDirection, upVector).normalized;
+				lastTerrain.transform.position = lastTerrainExitPosition + leftVectorL * lastTerrain.GetComponent<Renderer>().bounds.extents.x;
 				float angleL = Vector3.Angle(forwardVector, lastTerrainExitDirection);
 				if(angleL > 89 && angleL < 91)
 				{
@@ -181,10 +181,10 @@ public class LandscapeManager : MonoBehaviour
 				// A turn tile is entered on one face and left from a side face. The exit point is
 				// half the tile's depth forward and half its width sideways, and the new heading
 				// becomes the side axis.
-				lastTerrainExitPosition = lastTerrainExitPosition + lastTerrainExitDirection * lastTerrain.GetComponent<Renderer>().bounds.extents.z + rightVectorL * lastTerrain.GetComponent<Renderer>().bounds.extents.x;
+				lastTerrainExitPosition = lastTerrainExitPosition + lastTerrainExitDirection * lastTerrain.GetComponent<Renderer>().bounds.extents.z + leftVectorL * lastTerrain.GetComponent<Renderer>().bounds.extents.x;
 				lastTerrainRightDirection = lastTerrainExitDirection;
 				lastTerrainEnterDirection = lastTerrainExitDirection;
-				lastTerrainExitDirection = rightVectorL;
+				lastTerrainExitDirection = leftVectorL;
 				lastTerrainCenter = lastTerrainExitPosition - lastTerrainExitDirection * lastTerrain.GetComponent<Renderer>().bounds.extents.x;
 				break;
 
@@ -192,8 +192,8 @@ public class LandscapeManager : MonoBehaviour
 				lastTerrainDirection = TerrainDirection.Right;
 				lastTerrain = GetTerrainFromScenarioItem(item);
 
-				Vector3 rightVectorR = Vector3.Cross(lastTerrainExitDirection, upVector).normalized;
-				lastTerrain.transform.position = lastTerrainExitPosition + rightVectorR * lastTerrain.GetComponent<Renderer>().bounds.extents.x;
+				Vector3 leftVectorR = Vector3.Cross(lastTerrainExitDirection, upVector).normalized;
+				lastTerrain.transform.position = lastTerrainExitPosition + leftVectorR * lastTerrain.GetComponent<Renderer>().bounds.extents.x;
 				float angleR = Vector3.Angle(forwardVector, lastTerrainExitDirection);
 				if(angleR > 89 && angleR < 91)
 				{
@@ -207,10 +207,10 @@ public class LandscapeManager : MonoBehaviour
 				lastTerrainEnterPosition = lastTerrainExitPosition;
 				// This mirrors the left turn: the sideways step and the new heading use the
 				// opposite side axis.
-				lastTerrainExitPosition = lastTerrainExitPosition + lastTerrainExitDirection * lastTerrain.GetComponent<Renderer>().bounds.extents.z - rightVectorR * lastTerrain.GetComponent<Renderer>().bounds.extents.x;
+				lastTerrainExitPosition = lastTerrainExitPosition + lastTerrainExitDirection * lastTerrain.GetComponent<Renderer>().bounds.extents.z - leftVectorR * lastTerrain.GetComponent<Renderer>().bounds.extents.x;
 				lastTerrainRightDirection = -lastTerrainExitDirection;
 				lastTerrainEnterDirection = lastTerrainExitDirection;
-				lastTerrainExitDirection = -rightVectorR;
+				lastTerrainExitDirection = -leftVectorR;
 				lastTerrainCenter = lastTerrainExitPosition - lastTerrainExitDirection * lastTerrain.GetComponent<Renderer>().bounds.extents.x;
 				break;
 
@@ -220,8 +220,8 @@ public class LandscapeManager : MonoBehaviour
 				lastTerrainDirection = TerrainDirection.Straight;
 				lastTerrain = GetTerrainFromScenarioItem(item);
 
-				Vector3 rightVectorB = Vector3.Cross(lastTerrainExitDirection, upVector).normalized;
-				lastTerrain.transform.position = lastTerrainExitPosition + rightVectorB * lastTerrain.GetComponent<Renderer>().bounds.extents.x;
+				Vector3 leftVectorB = Vector3.Cross(lastTerrainExitDirection, upVector).normalized;
+				lastTerrain.transform.position = lastTerrainExitPosition + leftVectorB * lastTerrain.GetComponent<Renderer>().bounds.extents.x;
 				float angleB = Vector3.Angle(forwardVector, lastTerrainExitDirection);
 				if(angleB > 89 && angleB < 91)
 				{
@@ -234,7 +234,7 @@ public class LandscapeManager : MonoBehaviour
 
 				lastTerrainEnterPosition = lastTerrainExitPosition;
 				lastTerrainExitPosition = lastTerrainExitPosition + lastTerrainExitDirection * 2.0f * lastTerrain.GetComponent<Renderer>().bounds.extents.z;
-				lastTerrainRightDirection = -rightVectorB;
+				lastTerrainRightDirection = -leftVectorB;
 				lastTerrainEnterDirection = lastTerrainExitDirection;
 				lastTerrainCenter = lastTerrainExitPosition - lastTerrainExitDirection * lastTerrain.GetComponent<Renderer>().bounds.extents.z;
 				break;
