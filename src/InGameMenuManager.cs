@@ -1065,8 +1065,7 @@ public class InGameMenuManager : MonoBehaviour
 	/// </summary>
 	private void OnHighScoreMoveInStart()
 	{
-		Transform transform = this.lblPopupMenuHighScoreTrans;
-		transform.localPosition += new Vector3(2f * Globals.screenManager.nguiScreenRight, 0f, 0f);
+		this.lblPopupMenuHighScoreTrans.localPosition += new Vector3(2f * Globals.screenManager.nguiScreenRight, 0f, 0f);
 		this.audioManager.HighScorePlay();
 		this.lblPopupMenuHighScore.SetActive(true);
 	}
