@@ -974,14 +974,14 @@ public class MenuGarageManager : MonoBehaviour
 		lblGarageGem.text	= string.Format("{0:#,###0}", Globals.playerStats.totalGems);
 		
 		int totalDigits		= 0;
-		int digits			= 
+		int largerBalance	= 
 			Globals.playerStats.totalCoins > Globals.playerStats.totalGems ? 
 				Globals.playerStats.totalCoins : Globals.playerStats.totalGems;
 		
 		// Only the larger of the two balances matters, and its first three digits fit the base
 		// width. For example, 123456 coins has 6 digits, so 3 extra digits widen the background to
 		// 220 + 3 * 16 = 268. Any balance under 1000 keeps the width at 220.
-		totalDigits = Mathf.Max(totalDigits, digits.ToString().Length - 3);
+		totalDigits = Mathf.Max(totalDigits, largerBalance.ToString().Length - 3);
 		
 		bckGarageMoney.width = 220 + totalDigits * 16;
 	}
