@@ -230,7 +230,7 @@ public class MenuDifficultyManager : MonoBehaviour
     // Initial Controls
     public void OnInitialControlsCloseClicked ()
     {
-        // Button input is ignored unless the menu is in Full button mode, for example while an
+        // Button input is ignored unless the menu is in Ready button mode, for example while an
         // animation is still running.
         if ( MenuGlobals.menuButtonMode != MenuButtonMode.Ready )
         {

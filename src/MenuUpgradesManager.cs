@@ -180,7 +180,7 @@ public class MenuUpgradesManager : MonoBehaviour
 
     public void OnUpgradeSaveMeClicked()
     {
-        // Taps are ignored unless the menu buttons are in the On mode. This keeps purchases from
+        // Taps are ignored unless the menu buttons are in the Ready mode. This keeps purchases from
         // going through while another menu state is active. Every upgrade handler below starts
         // with the same guard.
         if (MenuGlobals.menuButtonMode != MenuButtonMode.Ready)
