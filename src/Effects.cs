@@ -63,18 +63,18 @@ public class Effects : MonoBehaviour
 		planeMover = (PlaneMover) GetComponent("PlaneMover");
 		trans = transform;
 
-		GameObject obj = GameObject.Find("Propeller");
+		GameObject propellerObj = GameObject.Find("Propeller");
 
-		if (obj != null)
+		if (propellerObj != null)
 		{
-			propellerTrans = obj.transform;	
+			propellerTrans = propellerObj.transform;	
 		}
 
-		GameObject obj2 = GameObject.Find("Propeller2");
+		GameObject propeller2Obj = GameObject.Find("Propeller2");
 
-		if (obj2 != null)
+		if (propeller2Obj != null)
 		{
-			propellerTrans2 = obj2.transform;
+			propellerTrans2 = propeller2Obj.transform;
 		}
 
 		//================================================
@@ -133,16 +133,16 @@ public class Effects : MonoBehaviour
 		
 		//Fire objects
 
-		fire1 = (ParticleSystem) GameObject.Instantiate(firePrefab,new Vector3(0,0,0),Quaternion.identity).GetComponent<ParticleSystem>();
-		fire2 = (ParticleSystem) GameObject.Instantiate(firePrefab,new Vector3(0,0,0),Quaternion.identity).GetComponent<ParticleSystem>();
+		fire1 = GameObject.Instantiate(firePrefab,new Vector3(0,0,0),Quaternion.identity).GetComponent<ParticleSystem>();
+		fire2 = GameObject.Instantiate(firePrefab,new Vector3(0,0,0),Quaternion.identity).GetComponent<ParticleSystem>();
 
 		fire1Trans = fire1.transform;
 		fire2Trans = fire2.transform;
 
 		// Each fire prefab must contain a "Smoke" child; its particle system is driven together
 		// with the fire in UpdateFire.
-		smoke1 = (ParticleSystem) fire1Trans.Find("Smoke").gameObject.GetComponent<ParticleSystem>();
-		smoke2 = (ParticleSystem) fire2Trans.Find("Smoke").gameObject.GetComponent<ParticleSystem>();
+		smoke1 = fire1Trans.Find("Smoke").gameObject.GetComponent<ParticleSystem>();
+		smoke2 = fire2Trans.Find("Smoke").gameObject.GetComponent<ParticleSystem>();
 		
 		fire1ParentTrans = transform.Find("Fire1");
 		fire2ParentTrans = transform.Find("Fire2");
@@ -171,8 +171,8 @@ public class Effects : MonoBehaviour
 			break;
 		}
 		
-		explosion1 = (ParticleSystem) GameObject.Instantiate(explosionPrefab,new Vector3(0,0,0),Quaternion.identity).GetComponent<ParticleSystem>();
-		explosion2 = (ParticleSystem) GameObject.Instantiate(explosionPrefab,new Vector3(0,0,0),Quaternion.identity).GetComponent<ParticleSystem>();
+		explosion1 = GameObject.Instantiate(explosionPrefab,new Vector3(0,0,0),Quaternion.identity).GetComponent<ParticleSystem>();
+		explosion2 = GameObject.Instantiate(explosionPrefab,new Vector3(0,0,0),Quaternion.identity).GetComponent<ParticleSystem>();
 	
 		explosion1.transform.parent = fire1ParentTrans;
 		explosion1.transform.position = fire1ParentTrans.position;
@@ -183,9 +183,9 @@ public class Effects : MonoBehaviour
 
 
 		//Stage End Explosion Effects
-		explosionBig1 = (ParticleSystem) GameObject.Instantiate(explosionBig1Prefab,new Vector3(0,0,0),Quaternion.identity).GetComponent<ParticleSystem>();
-		explosionBig2 = (ParticleSystem) GameObject.Instantiate(explosionBig2Prefab,new Vector3(0,0,0),Quaternion.identity).GetComponent<ParticleSystem>();
-		explosionBiggest = (ParticleSystem) GameObject.Instantiate(explosionBiggestPrefab,new Vector3(0,0,0),Quaternion.identity).GetComponent<ParticleSystem>();
+		explosionBig1 = GameObject.Instantiate(explosionBig1Prefab,new Vector3(0,0,0),Quaternion.identity).GetComponent<ParticleSystem>();
+		explosionBig2 = GameObject.Instantiate(explosionBig2Prefab,new Vector3(0,0,0),Quaternion.identity).GetComponent<ParticleSystem>();
+		explosionBiggest = GameObject.Instantiate(explosionBiggestPrefab,new Vector3(0,0,0),Quaternion.identity).GetComponent<ParticleSystem>();
 
 		explosionBig1.transform.parent = fire1ParentTrans;
 		explosionBig1.transform.position = fire1ParentTrans.position;
@@ -198,7 +198,7 @@ public class Effects : MonoBehaviour
 		explosionBiggest.transform.localPosition = new Vector3(0,0,0);
 		//............................
 
-		burningFire = (ParticleSystem) GameObject.Instantiate(burningFirePrefab,new Vector3(0,0,0),Quaternion.identity).GetComponent<ParticleSystem>();
+		burningFire = GameObject.Instantiate(burningFirePrefab,new Vector3(0,0,0),Quaternion.identity).GetComponent<ParticleSystem>();
 		burningFire.transform.parent = this.gameObject.transform;
 		burningFire.transform.localPosition = new Vector3(0,0,0);
 
