@@ -288,10 +288,10 @@ public class MissionManager : MonoBehaviour
         // Starting at 0 means an empty active list yields 1, the first real mission.
         var maxId = 0;
 
-        foreach (var mission in activeMissionList)
+        foreach (var missionId in activeMissionList)
         {
-            if (mission > maxId)
-                maxId = mission;
+            if (missionId > maxId)
+                maxId = missionId;
         }
         
         // Only the single next id is checked. A completed entry there is not skipped over; the
