@@ -163,7 +163,7 @@ public class EventDisplayer : MonoBehaviour
 		// When the game is slowed or paused the tween ignores time scale so the banner still
 		// moves.
 		iTween.MoveTo(panel,iTween.Hash("position",inPos,
-			"time",1.4f,"islocal",true,"ignoretimescale",Time.timeScale>0.9f?false:true,
+			"time",1.4f,"islocal",true,"ignoretimescale",Time.timeScale<=0.9f,
 			 "easetype",iTween.EaseType.easeOutBounce,
 			"oncomplete", "MoveInFinished", "oncompletetarget", gameObject ));	
 	}
@@ -175,7 +175,7 @@ public class EventDisplayer : MonoBehaviour
 	void MoveInFinished()
 	{
 		iTween.MoveTo(panel,iTween.Hash("position",outPos,
-			"time",1.4f,"islocal",true,"ignoretimescale",Time.timeScale>0.9f?false:true,
+			"time",1.4f,"islocal",true,"ignoretimescale",Time.timeScale<=0.9f,
 			"easetype",iTween.EaseType.easeInBack,
 			"oncomplete", "MoveOutFinished", "oncompletetarget", gameObject ));	
 	}

@@ -60,7 +60,7 @@ public class MenuItemTweener : MonoBehaviour
 		iTween.ValueTo(this.gameObject, iTween.Hash("from", this.originAnchorPoint, "to", this.outScreenPoint, 
 									"delay", MenuGlobals.menuButtonGlobalDelay + this.animationDelay,
 									"time", MenuGlobals.menuButtonMoveOutTime, 
-									"ignoretimescale", Time.timeScale > 0.9f? false: true,
+									"ignoretimescale", Time.timeScale <= 0.9f,
 									"easetype", iTween.EaseType.easeInBack, 
 									"onupdate", "UpdateAnchorPoint",
 									"oncomplete", "OnTweenComplete"));
@@ -73,7 +73,7 @@ public class MenuItemTweener : MonoBehaviour
 		iTween.ValueTo(this.gameObject, iTween.Hash("from", this.outScreenPoint, "to", this.originAnchorPoint, 
 									"delay", MenuGlobals.menuButtonGlobalDelay + this.animationDelay,
 									"time", MenuGlobals.menuButtonMoveInTime, 
-									"ignoretimescale", Time.timeScale > 0.9f? false: true,
+									"ignoretimescale", Time.timeScale <= 0.9f,
 									"easetype", iTween.EaseType.easeOutQuint, 
 									"onupdate", "UpdateAnchorPoint",
 									"oncomplete", "OnTweenComplete"));

@@ -101,7 +101,7 @@ public class MenuItemTweenerWithoutAnchor : MonoBehaviour
 		iTween.ValueTo(this.gameObject, iTween.Hash("from", this.originPoint, "to", this.outScreenPoint, 
 									"delay", MenuGlobals.menuButtonGlobalDelay + this.animationDelay,
 									"time", MenuGlobals.menuButtonMoveOutTime, "ignoretimescale", 
-									Time.timeScale > 0.9f? false: true,
+									Time.timeScale <= 0.9f,
 									"easetype", iTween.EaseType.easeInBack, 
 									"onupdate", "UpdatePoint"));
 	}
@@ -117,7 +117,7 @@ public class MenuItemTweenerWithoutAnchor : MonoBehaviour
 		iTween.ValueTo(this.gameObject, iTween.Hash("from", this.inScreenPoint, "to", this.originPoint, 
 									"delay", MenuGlobals.menuButtonGlobalDelay + this.animationDelay,
 									"time", MenuGlobals.menuButtonMoveInTime, 
-									"ignoretimescale", Time.timeScale > 0.9f? false: true,
+									"ignoretimescale", Time.timeScale <= 0.9f,
 									"easetype", iTween.EaseType.easeOutQuint, 
 									"onupdate", "UpdatePoint"));
 	}

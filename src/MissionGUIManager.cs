@@ -450,7 +450,7 @@ public class MissionGUIManager : MonoBehaviour
                 "to", (float)expAnimateTo,
                 "delay", delay,
                 "time", (float)(expAnimateTo - expBefore) / (float)expToNextLevel * 2.0f,
-                "ignoretimescale", Time.timeScale > 0.9f ? false : true,
+                "ignoretimescale", Time.timeScale <= 0.9f,
                 "easetype", iTween.EaseType.linear,
                 "onupdate", "OnExperienceGainBarUpdate",
                 "oncomplete", "OnExperienceGainBarComplete"
@@ -474,7 +474,7 @@ public class MissionGUIManager : MonoBehaviour
                 iTween.Hash("from", lblPopupMenuLevelValueInitialScale,
                     "to", new Vector3(0.01f, 0.01f, 0.01f),
                     "time", 0.6f,
-                    "ignoretimescale", Time.timeScale > 0.9f ? false : true,
+                    "ignoretimescale", Time.timeScale <= 0.9f,
                     "easetype", iTween.EaseType.easeInBack,
                     "onupdate", "OnLevelValueMoveOutUpdate",
                     "oncomplete", "OnLevelValueMoveOutComplete"
@@ -507,7 +507,7 @@ public class MissionGUIManager : MonoBehaviour
             iTween.Hash("from", lblPopupMenuLevelValueInitialScale * 15f,
                 "to", lblPopupMenuLevelValueInitialScale,
                 "time", MenuGlobals.menuButtonMoveInTime / 2.5f,
-                "ignoretimescale", Time.timeScale > 0.9f ? false : true,
+                "ignoretimescale", Time.timeScale <= 0.9f,
                 "easetype", iTween.EaseType.easeInQuad,
                 "onupdate", "OnLevelValueMoveInUpdate",
                 "oncomplete", "OnLevelValueMoveInComplete"
@@ -548,7 +548,7 @@ public class MissionGUIManager : MonoBehaviour
 
     public void OnLevelAwardCloseClicked()
     {
-        // Clicks are ignored while menuButtonMode is non-zero.
+        // Clicks are ignored while menuButtonMode is not Ready.
         if (MenuGlobals.menuButtonMode != MenuButtonMode.Ready)
             return;
 
@@ -573,7 +573,7 @@ public class MissionGUIManager : MonoBehaviour
                 iTween.Hash("from", new Vector3(0.0f, 0.0f, 0.0f),
                     "to", new Vector3(0.0f, 500.0f, 0.0f),
                     "time", 0.6f,
-                    "ignoretimescale", Time.timeScale > 0.9f ? false : true,
+                    "ignoretimescale", Time.timeScale <= 0.9f,
                     "easetype", iTween.EaseType.easeInBack,
                     "onupdate", "OnRankPanelMoveUpdate",
                     "oncomplete", "OnRankPanelMoveOutComplete"
@@ -598,7 +598,7 @@ public class MissionGUIManager : MonoBehaviour
             iTween.Hash("from", new Vector3(0.0f, 500.0f, 0.0f),
                 "to", new Vector3(0.0f, 0.0f, 0.0f),
                 "time", 0.6f,
-                "ignoretimescale", Time.timeScale > 0.9f ? false : true,
+                "ignoretimescale", Time.timeScale <= 0.9f,
                 "easetype", iTween.EaseType.linear,
                 "onupdate", "OnRankPanelMoveUpdate",
                 "oncomplete", "OnRankPanelMoveInComplete"
